@@ -1,0 +1,7 @@
+using UnityEngine;
+using AC;
+
+public class ActionCameraObs : ActionCamera
+{
+	
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AutoKill : MonoBehaviour 
+{
+	void Awake()
+	{
+		Destroy(gameObject);
+	}
+}

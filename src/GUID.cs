@@ -1,0 +1,98 @@
+/*
+ * Gives each instance an int id taken from the CRC-32 of a new Guid string, and keeps a static
+ * linked list of live instances so that Resolve can map an id back to its object. The constructor
+ * registers the instance and the finalizer unregisters it; the list links are stored on the
+ * instance through the node interface.
+ */
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using UnityEngine;
+using System.Collections;
+using Galnovo;
+using System.Security.Cryptography;
+using System.Text;
+
+// Durée de vie d'un GUID.
+[System.Serializable]
+public class GUID : IGUID, Interfacable.INodeInterface
+{
+	[NonSerialized]
+	public Interfacable.IList						m_list				= null;
+	[NonSerialized]
+	public Interfacable.INodeInterface				m_prv				= null;
+	[NonSerialized]
+	public Interfacable.INodeInterface				m_nxt				= null;
+
+	public Interfacable.INodeInterface prv { get { return m_prv; } set { m_prv = value; } }
+	public Interfacable.INodeInterface nxt { get { return m_nxt; } set { m_nxt = value; } }
+	public Interfacable.IList list { get { return m_list; } set { m_list = value; } }
+
+	/// <summary>
+	/// Field initializers run before the constructor body, so the id is already set when Register
+	/// checks it.
+	/// </summary>
+	public GUID() { Register(this); }
+
+	static Interfacable.IList m_instances = new Interfacable.IList();
+
+	[SerializeField]
+	int m_int = (int)Crc32.Compute(System.Text.UTF8Encoding.UTF8.GetBytes(System.Guid.NewGuid().ToString()));
+
+	static void Register(GUID guid) 
+	{ 
+		if(guid == null)
+			return;
+
+		if(guid.guid == 0)
+			return;
+
+		// A type whose direct base is Object is GUID itself, so only instances of subclasses are
+		// listed.
+		if(guid.GetType().BaseType == typeof(System.Object))
+			return;
+
+		if(!m_instances.Contains(guid))
+			m_instances.Append(guid); 
+	}
+
+	static void Unregister(GUID guid) 
+	{ 
+		if(guid == null)
+			return;
+
+		if(guid.guid == 0)
+			return;
+
+		if(guid.GetType().BaseType == typeof(System.Object))
+			return;
+			
+		if(m_instances.Contains(guid)) 
+			m_instances.Detach(guid); 
+	}
+
+	public static IGUID Resolve(IGUID guid)
+	{
+		if(guid == null)
+			return null;
+
+		if(guid.guid == 0) // Undefined.
+			return null;
+		
+		// Walks the list linearly and returns the first instance with the same id, so with two
+		// equal ids the earlier one wins.
+		GUID instance = m_instances.first as GUID;
+		while(instance != null)
+		{
+			if(instance.guid == guid.guid)
+				return instance;
+
+			instance = instance.nxt as GUID;
+		}
+			
+		return null;
+	}
+
+	~GUID() { Unregister(this); }
+	public int guid { get { return m_int; } }
+}

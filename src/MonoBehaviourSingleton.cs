@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class MonoBehaviourSingleton<T> : MonoBehaviour where T : MonoBehaviour {
+	static T m_instance;
+	// PUBLIC INTERFACE =========================================
+	public static T instance {
+		get { return m_instance; }
+	}
+
+	/// INTERFACE -------------------------------------------------
+	public static T CreateInstance() {
+		if (m_instance == null) {
+			m_instance = new GameObject(typeof(T).Name, new System.Type[] { typeof(T) }).GetComponent<T>();
+		}
+		if (m_instance != null) {
+			DontDestroyOnLoad(m_instance);
+		}
+		return m_instance;
+	}
+	public static T CreateInstance(GameObject anchor) {
+		if (m_instance == null && anchor != null) {
+			m_instance = anchor.AddComponent<T>();
+		}
+		if (m_instance != null) {
+			DontDestroyOnLoad(m_instance);
+		}
+		return m_instance;
+	}
+	public static void DeleteInstance() {
+		if (m_instance != null) {
+			Destroy(m_instance);
+		}
+	}
+
+	/// MonoBehaviour ------------------------------------------------
+	protected virtual void Awake() {
+		if (m_instance == null) {
+			m_instance = this as T;
+		}
+	}
+	protected virtual void OnDestroy() {
+		if (m_instance == this) {
+			m_instance = null;
+		}
+	}
+}

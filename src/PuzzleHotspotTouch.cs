@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class PuzzleHotspotTouch : PuzzleHotspot
+{
+    //==========================
+
+    public override void Init ()
+    {
+        base.Init ();
+        SetButtonIcon (6);
+    }
+
+    public override void SpecificInteraction ()
+    {
+    }
+
+
+	public override void Activate (float _distance)
+	{
+		base.Activate (_distance);
+
+		if (CurrentState == (int)StateHotspot.Success)
+		{
+			if (actionList != null)
+			{
+			    RunActionList ();
+			}
+			else
+			{
+				CurrentState = (int)StateHotspot.Default;
+			}
+		}
+	}
+}

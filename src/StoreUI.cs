@@ -1,0 +1,6 @@
+using UnityEngine;
+using Galnovo;
+
+public class StoreUI : GameUI 
+{
+}
