@@ -157,7 +157,7 @@ public class ABC_InGame_GameMode : ABC_GameMode
 
 		for (int i = 0; i < entries.Count; i++)
 		{
-			if (entries[i].isObjective && entries[i].state.cur == (int)Quests.ObjState.COMPLETED)
+			if (entries[i].isObjective && entries[i].state.cur == (int)Quests.STATE.COMPLETED)
 			{
 				ObjectiveUI objectiveUI = Singleton<Galnovo.UIManager>.Instance.GetMenu<ObjectiveUI>(UIGameDescExt.Val(UIGameDesc.Menu.OBJECTIVE));
 				if ( objectiveUI )
@@ -272,7 +272,7 @@ public class ABC_InGame_GameMode : ABC_GameMode
     private IEnumerator AutoHelpRoutine()
     {
         if (Config<GameConfiguration>.Instance.autoPlayMode &&
-            Singleton<AutomaticHelp>.Instance.CurrentState == AutomaticHelp.EState.None &&
+            Singleton<AutomaticHelp>.Instance.CurrentState == AutomaticHelp.State.Idle &&
             !ActionListManager.instance.IsGameplayBlocked() )
         {
             // waiting to avoid an infinite loop when context cursor is not visible and player automaticaly clicked

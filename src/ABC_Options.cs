@@ -26,7 +26,7 @@ using Galnovo;
 /// <summary>
 /// ABC options data.
 /// </summary>
-public class ABCOptionsData : OptionsData
+public class ABCOptionsData : AC.OptionsData
 {
     /// <summary>
     /// Raised to s_ClassVersion after loading when it is lower, and never lowered. For example, a

@@ -28,7 +28,7 @@ public class ActionABCFade : Action
 	{
 		if (!isRunning)
 		{
-			Galnovo.Fade.Start(fadeType, SOLMEREN.ABC_GameMode.FadeDuration, FadeTerminated);
+			Fade.Start(fadeType, ABC_GameMode.FadeDuration, FadeTerminated);
 
 			isRunning = true;
 			fadeTerminated = false;

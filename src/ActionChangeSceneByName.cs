@@ -65,7 +65,7 @@ public class ActionChangeSceneByName : Action
          // Let the action finish its job after the fade to send the characters at the new globals destination
         if (m_eState == ActionState.Enter && !isRunning)
         {
-            Fade.Start(Fade.eFade.OUT, ABC_GameMode.FadeDuration, FadeFinished);
+            Fade.Start(FADE.OUT, ABC_GameMode.FadeDuration, FadeFinished);
             m_eState = ActionState.Fade;
 
             isRunning = true;
@@ -85,7 +85,7 @@ public class ActionChangeSceneByName : Action
     }
 
 
-    virtual public void FadeFinished(BaseFade.eFade fade)
+    virtual public void FadeFinished(FADE fade)
     {
         SceneChanger sceneChanger = GameObject.FindWithTag(Tags.persistentEngine).GetComponent<SceneChanger>();
 

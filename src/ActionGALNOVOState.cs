@@ -63,11 +63,11 @@ public class ActionGALNOVOState : AC.Action
 		else
 		{
 			// Check if the state is correct
-			for (int idxState = 0; idxState < SOLMEREN.ABC_InGame_GameMode.states.Length; ++idxState)
+			for (int idxState = 0; idxState < ABC_InGame_GameMode.states.Length; ++idxState)
 			{
-				if (stateTypeString == SOLMEREN.ABC_InGame_GameMode.states[idxState].ToString())
+				if (stateTypeString == ABC_InGame_GameMode.states[idxState].ToString())
 				{
-					stateType = SOLMEREN.ABC_InGame_GameMode.states[idxState];
+					stateType = ABC_InGame_GameMode.states[idxState];
 					break;
 				}
 			}

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using AC;
 
-using MainHUD = HUD_MenuInventory;
 
 public class ActionInventoryModify : Action
 {

@@ -18,7 +18,7 @@ public class ActionsQuotas : Quotas
 		int nb = 0;
 
 		foreach (var actionsList in m_actionsLists)
-			if (!ActionsListUtility.IsNullOrEmpty(actionsList)) ++nb;
+			if (!ActionListUtility.IsNullOrEmpty(actionsList)) ++nb;
 
 		return nb;
 	}
@@ -37,11 +37,11 @@ public class ActionsQuotas : Quotas
 	/// <summary> Check if the specified action list is in the action list array </summary>
 	public bool Contains(AC.ActionList list)
 	{
-		if (ActionsListUtility.IsNullOrEmpty(list)) return false;
+		if (ActionListUtility.IsNullOrEmpty(list)) return false;
 
 		// Iterate on all action list and try to break when match
 		foreach (var actionListAsset in m_actionsLists)
-			if (ActionsListUtility.Match(actionListAsset, list))
+			if (ActionListUtility.Match(actionListAsset, list))
 				return true;
 
 		return false;
@@ -190,6 +190,14 @@ public class ActionListObserverConditions : InteractiveConditions
 /// <summary> Helper static class to manage some AdventureCreator data </summary>
 public static class ActionListUtility
 {
+	public static bool IsNullOrEmpty(ActionListAsset asset) { return asset == null || asset.actions == null || asset.actions.Count == 0; }
+	public static bool IsNullOrEmpty(ActionList list) { return list == null || list.actions == null || list.actions.Count == 0; }
+	public static bool Contains(List<AC.Action> actions, AC.Action action) { return actions != null && actions.Contains(action); }
+	/// <summary> Whether the running list is the asset's: made from it, or holding its actions </summary>
+	public static bool Match(ActionListAsset asset, ActionList list) { return asset != null && list != null && (list.assetFile == asset || list.actions == asset.actions); }
+	/// <summary> An id of the asset that stays the same from one run to the next (its name's CRC), 0 for none </summary>
+	public static int GetInstanceID(ActionListAsset asset) { return asset != null ? (int)Crc32.Compute(System.Text.Encoding.UTF8.GetBytes(asset.name)) : 0; }
+
 	/// <summary> Retrieve all the action lists of a ActionBeginCloseUp, and all the action lists referenced by the ActionBeginCloseUp </summary>
     public static List<List<AC.Action>> GetActionLists(ActionBeginCloseUp closeUp, ref List<AC.ActionListAsset> assets, ref List<List<AC.Action>> result)
 	{

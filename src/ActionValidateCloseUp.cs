@@ -20,7 +20,7 @@ public class ActionValidateCloseUp : AC.Action
 
 	public override void AssignValues(List<AC.ActionParameter> parameters)
 	{
-		ConstantID obFound = ConstantID.GetfromInstanceID( constantID );
+		AC.ConstantID obFound = AC.ConstantID.GetfromInstanceID( constantID );
 		if (obFound)
 		{
 			obToAffect = obFound.gameObject.GetComponent<Hotspot>();

@@ -30,7 +30,7 @@ public class AutoHelpCloseUp : AutoHelp
 			}
 			
 			// We need to change state to use the closeUp
-			((ABC_GameMode)Galnovo.Singleton<Galnovo.GameManager>.Instance.GameMode).PrepareStateTransition(Galnovo.GameMode.StateAction.Change, typeof(CloseUpState), null, OnStateTransitionFinished, false, controller);
+			((ABC_GameMode)Galnovo.Singleton<Galnovo.GameManager>.Instance.GameMode).PrepareStateTransition(Galnovo.GameMode.StateAction.Change, typeof(CloseUpState), null, OnStateTransitionFinished, false, new object[] { controller });
 		}
 		else
 		{
@@ -39,7 +39,7 @@ public class AutoHelpCloseUp : AutoHelp
 			                                                                  AutomaticHelp.ValidateEntry);
 			if (entries != null && entries.Count > 0)
 			{
-				QuestActionBase action = entries[0].actions;
+				AC.ActionListAsset action = entries[0].actions;
 				GameObject target = SceneInfoCache.RetrieveInteractionSpotForActionsList(action);
 
 				// We just used one close-up (the right one)

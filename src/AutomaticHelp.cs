@@ -318,7 +318,7 @@ public class AutomaticHelp : Singleton<AutomaticHelp> {
 		if (!m_objective.isSceneSpecific || m_step.brain != QuestEntry.AUTOHELP_BRAIN.ROADMAP) {
 			LaunchActions(null);
 		}
-		else if(m_roadMap.Update() != RoadMap.STATE.ONGOING) {
+		else if(m_roadMap.Update() != RoadMap.ERROR.NONE) {
 			Stop();
 		}
 	}

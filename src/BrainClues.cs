@@ -20,7 +20,7 @@ public class BrainClues : Config<BrainClues>
 	{
 		for (int i = 0; i < entries.Count; i++)
 		{
-			if (entries[i].state.cur == QuestState.Completed)
+			if (entries[i].state.cur == (int)QuestEntry.STATE.COMPLETED)
 			{
 				for (int n = 0; n < clues.Count; n++)
 				{

@@ -389,7 +389,7 @@ public class BrainMainUI : GameUI
 
 		bool isAutoPlacement = automatic != null;
 
-		if ( target != null && target.CanAcceptClue() && target.GetState() != BtnBrainGraphSlot.NodeState.Empty )
+		if ( target != null && target.CanAcceptClue() && target.GetState() != BrainQuestion.NodeState.DISABLED )
 		{
 			bool drop = false;
 
@@ -1021,7 +1021,7 @@ public class BrainMainUI : GameUI
 				{
 					BrainNode clue						= m_slotGroups[i].m_deduction.GetChild(j);
 					BrainQuestion.NodeState nodeState	= m_question.GetNodeState(clue);
-					if (nodeState == BrainQuestion.NodeState.INITIALIZED)
+					if (nodeState == BrainQuestion.NodeState.ACTIVATED)
 					{
 						enableNext						= true;
 					}

@@ -232,7 +232,7 @@ public class BrainQuestion : ScriptableObject
         {
             for (int i=0; i<entries.Count; i++)
             {
-                if (entries[i].state.cur == QuestEntry.STATE.COMPLETED)
+                if (entries[i].state.cur == (int)QuestEntry.STATE.COMPLETED)
                 {
                     if (entries[i].loc.key == m_questStepIdStart)
                     {

@@ -244,7 +244,7 @@ public static class CameraUtils
         }
         else
         {
-            if (ABCOptions.Get() && ABCOptions.Get().abcOptions.quality == ABCOptions.GraphicQuality.Standard)
+            if (ABCOptions.Get() && ABCOptions.Get().abcOptions.quality == EGameQuality.Low)
             {
                 ReplaceComponents(camera, Camera.main, new TypesFilter(TypesFilter.TYPE.EXCLUSIVE, typeof(AC.MainCamera), typeof(SSAOEffect)));
             }

@@ -88,7 +88,7 @@ public class CloseUpState : ObservationState
 			PlayerInput.instance.cursorIsLocked = false;
 			StateHandler.instance.cursorIsOff = false;
 		}
-		if (Controller.AutoHelp && Singleton<AutomaticHelp>.Instance.CurrentState != AutomaticHelp.EState.None)
+		if (Controller.AutoHelp && Singleton<AutomaticHelp>.Instance.CurrentState != AutomaticHelp.State.Idle)
 		{
 			Controller.AutoHelp.OnStateTransitionFinished();
 		}
@@ -222,7 +222,7 @@ public class CloseUpState : ObservationState
 		base.UpdateState();
 
 		// use button to skip to result 
-        if ((QASettings.platformType == PlatformType.PC && Input.GetMouseButtonUp(1)) || Input.GetAxis("Mouse ScrollWheel") < 0 || InputMatching.GetButtonDown(InputMatching.InputKey.ButtonRight))
+        if ((QASettings.platformType == PLATFORM_TYPE.PC && Input.GetMouseButtonUp(1)) || Input.GetAxis("Mouse ScrollWheel") < 0 || InputMatching.GetButtonDown(InputMatching.InputKey.ButtonRight))
 		{
 			if (ABC_InGame_GameMode.CanInteract() && MainHUD.instance.DraggedItem == null && !MainHUD.instance.Folded && Time.timeScale != 0.0f)
 			{

@@ -73,11 +73,11 @@ public class Debug_InvMgr : Singleton<Debug_InvMgr>
 
             if (qe.loc.key == item.questStepIdStart)
             {
-                readyForAdd = qe.state.cur != QuestEntry.STATE.COMPLETED;
+                readyForAdd = qe.state.cur != (int)QuestEntry.STATE.COMPLETED;
             }
             if (qe.loc.key == item.questStepIdEnd)
             {
-                wasAdded = (qe.state.cur == QuestEntry.STATE.COMPLETED);
+                wasAdded = (qe.state.cur == (int)QuestEntry.STATE.COMPLETED);
             }
         }
         return !readyForAdd && !wasAdded;

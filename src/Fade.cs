@@ -22,7 +22,7 @@ public class BaseFade {
 	protected OnChanged m_onChanged;
 	protected OnFinished m_onFinished;
 
-	public BaseFade(MODE paramMode, OnChanged paramOnChanged) {
+	public BaseFade(MODE paramMode, OnChanged paramOnChanged = null) {
 		m_mode = paramMode;
 		m_onChanged = paramOnChanged;
 	}
@@ -77,7 +77,7 @@ public class BaseFade {
 		return m_prc;
 	}
 
-	public bool Begin(FADE fade, float duration, OnFinished onFinished) {
+	public bool Begin(FADE fade, float duration, OnFinished onFinished = null) {
 		m_cur = fade;
 		m_duration = duration;
 		m_time = 0;
@@ -143,7 +143,7 @@ public class Fade : MonoBehaviourSingleton<Fade> {
     public BaseFade.OnChanged onChanged     { set { m_baseFade.onChanged = value; } }
     public BaseFade.OnFinished onFinished   { set { m_baseFade.onFinished = value; } }
 
-    public static bool Start(FADE fade, float duration, BaseFade.OnFinished listener) {
+    public static bool Start(FADE fade, float duration, BaseFade.OnFinished listener = null) {
 		if(Fade.instance == null) {
 			CreateInstance();
 

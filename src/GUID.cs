@@ -93,6 +93,19 @@ public class GUID : IGUID, Interfacable.INodeInterface
 		return null;
 	}
 
+	// Resolves each id of the list; the ones with no live instance of T are left out.
+	public static List<T> Resolve<T>(List<GUID> guids) where T : class
+	{
+		List<T> instances = new List<T>();
+		foreach (GUID guid in guids)
+		{
+			T instance = Resolve(guid) as T;
+			if (instance != null)
+				instances.Add(instance);
+		}
+		return instances;
+	}
+
 	~GUID() { Unregister(this); }
 	public int guid { get { return m_int; } }
 }

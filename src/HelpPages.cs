@@ -46,7 +46,7 @@ public class HelpPages : Config<HelpPages>
     public PageList list { get { return m_list; } }
 
     /// <summary> Do not do anything if flag is already set </summary>
-    public static bool ShowTuto(Ident ident, HelpUI.OnTutoClosed onTutoClosed)
+    public static bool ShowTuto(Ident ident, HelpUI.OnTutoClosed onTutoClosed = null)
     {
         if (!GetTutoFlag(ident)
         && !UIManager.Instance.IsMenuShown(UIGameDesc.Menu.HELP.Val()))
@@ -68,7 +68,7 @@ public class HelpPages : Config<HelpPages>
     }
 
     /// <summary> Tuto will be played as an event (i.e. it will wait for other popup events in the queue to finish), do not do anything if flag is already set </summary>
-    public static bool ShowTutoAsEvent(Ident ident, HelpUI.OnTutoClosed onTutoClosed)
+    public static bool ShowTutoAsEvent(Ident ident, HelpUI.OnTutoClosed onTutoClosed = null)
     {
         if (!GetTutoFlag(ident)
         && !UIManager.Instance.IsMenuShown(UIGameDesc.Menu.HELP.Val()))

@@ -171,7 +171,7 @@ public class InteractionUI : GameUI
     private void Update()
     {
         var activeHotspot = mPlayerInteraction.GetActiveHotspot();
-        if (activeHotspot == null || (MainHUD.instance.Folded && MainHUD.instance.DraggedItem == null) || AC.StateHandler.instance.gameState != GameStateType.Normal)
+        if (activeHotspot == null || (MainHUD.instance.Folded && MainHUD.instance.DraggedItem == null) || AC.StateHandler.instance.gameState != AC.GameState.Normal)
         {
             Hide();
             return;

@@ -1075,7 +1075,7 @@ public class MainHUD : GameUI
 
         if(activate)
         {
-            if (Singleton<AutomaticHelp>.Instance.CurrentState != AutomaticHelp.State.Enable || mPlayerInput.activeConversation != null)
+            if (Singleton<AutomaticHelp>.Instance.CurrentState != AutomaticHelp.State.Idle || mPlayerInput.activeConversation != null)
                 return;
         }
     }
@@ -1195,7 +1195,7 @@ public class MainHUD : GameUI
 
 	public void OnTutoHintClosed()
 	{
-		if (Singleton<AutomaticHelp>.Instance.CurrentState == AutomaticHelp.State.Enable)
+		if (Singleton<AutomaticHelp>.Instance.CurrentState == AutomaticHelp.State.Idle)
 		{
 			if (bFolded)
 				ToggleFold();

@@ -1,3 +1,4 @@
+using Galnovo;
 using UnityEngine;
 using System.Collections.Generic;
 using AC;

@@ -92,7 +92,7 @@ public class MenuTimeLine : MenuBehaviour
 		this.navigationInputH = new NavigationInput();
 		this.navigationButtonsH = this.CopyTimelineRoots();
 		this.navigationInputH.highlightButtonOnNavigation = false;
-		this.navigationInputH.Init(this.navigationButtonsH, false, InputMatching.InputKey.ButtonA);
+		this.navigationInputH.Init(this.navigationButtonsH, false, 34);
 		this.navigationInputH.highlightButtonOnNavigation = true;
 		this.navigationInputH.@delegate = new NavigationInput.OnButton(this.OnButtonH);
 		if (this.navigationButtonsH != null && this.selectedHButton < this.navigationButtonsH.Count)
@@ -458,7 +458,7 @@ public class MenuTimeLine : MenuBehaviour
 						this.m_vignettes[i].notificationNew.SetActive(true);
 					}
 				}
-				this.m_vignettes[i].appearance = ((!locked) ? UIVignette.APP.UNLOCKED : UIVignette.APP.LOCKED_AVAILABLE);
+				this.m_vignettes[i].appearance = ((!locked) ? UIVignette.APP.UNLOCKED : UIVignette.APP.LOCKED);
 			}
 		}
 		if (noneUnlocked && m_iconPlay)

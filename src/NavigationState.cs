@@ -6,7 +6,7 @@ using AC;
 
 public class NavigationState : SOLMEREN.GameState
 {
-	SOLMEREN_InGame_GameMode mGameMode;
+	ABC_InGame_GameMode mGameMode;
     #region Fields (1) 
 
 	private SaveState m_eSave = SaveState.UnAvailable;
@@ -20,7 +20,7 @@ public class NavigationState : SOLMEREN.GameState
         bool bInited = base.Init(userdata);
 		if (bInited)
 		{
-			mGameMode = Singleton<GameManager>.Instance.GameMode as SOLMEREN_InGame_GameMode;
+			mGameMode = Singleton<GameManager>.Instance.GameMode as ABC_InGame_GameMode;
 		}
 		return bInited;
     }

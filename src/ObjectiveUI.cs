@@ -399,7 +399,7 @@ public class ObjectiveUI : GameUI
         // Pop(false) is called on every frame Cancel is held, when the right mouse button is
         // released on PC, and when the mapped right pad button is released.
         if (Input.GetButton("Cancel") || 
-            (QASettings.platformType == AC.PlatformType.PC && Input.GetMouseButtonUp(1)) || 
+            (QASettings.platformType == PLATFORM_TYPE.PC && Input.GetMouseButtonUp(1)) || 
             InputMatching.GetButtonUp(InputMatching.InputKey.ButtonRight))
         {
             Pop(false);

@@ -260,7 +260,7 @@ public class ObservationState : SOLMEREN.GameState
             //Update trackball control if enabled
             UpdateTrackball( );
             //Update other control in child state if game state is ok
-            if((acStateHandler.gameState == GameState.Normal) || (acStateHandler.gameState == GameState.DialogOptions))
+            if((acStateHandler.gameState == AC.GameState.Normal) || (acStateHandler.gameState == AC.GameState.DialogOptions))
             {
                 UpdateState();
             }

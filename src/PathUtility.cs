@@ -1,3 +1,4 @@
+using AC;
 using UnityEngine;
 
 using Pathfinding;

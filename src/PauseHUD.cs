@@ -16,7 +16,7 @@ public class PauseHUD : GameUI
 	public UISlider 		sfxSlider		= null;
 	public UISlider 		sensitivitySlider		= null;
     private UILabel timerLabel;
-    private SOLMERENOptions		mGameOptions	= null;
+    private ABCOptions		mGameOptions	= null;
 	private bool			bSetup			= false;
 
 	#region Controller Navigation
@@ -29,7 +29,7 @@ public class PauseHUD : GameUI
 	public List<GameObject> navigationButtonsVolume;
 	public List<GameObject> navigationVControls;
 	public List<GameObject> navigationButtonControls;
-	private SOLMERENOptions m_gameOptions = null;
+	private ABCOptions m_gameOptions = null;
 
 	public Color normalTextColor = new Color(1, 1, 1, 1);
 	public Color highlightedTextColor = new Color(1, 0, 0, 1);
@@ -47,7 +47,7 @@ public class PauseHUD : GameUI
 	public GameObject volumePage;
 	public GameObject controlPage;
 
-	private SOLMEREN_Cinematic_GameMode gameMode;
+	private ABC_Cinematic_GameMode gameMode;
 	private UIButton autoHelpButton;
 	
 	private void OnButtonHVolume(AnimationOrTween.Trigger trigger, GameObject button)
@@ -336,7 +336,7 @@ public class PauseHUD : GameUI
 			if (navigationButtonsVolume.Count == 6)
 				navigationButtonsVolume.RemoveAt(navigationButtonsVolume.Count - 1);
 		}
-		// enable the mouse in SOLMEREN_Cinematic_GameMode if needed
+		// enable the mouse in ABC_Cinematic_GameMode if needed
 		else if (!StateHandler.PadInput)
 		{
 			PlayerInput.instance.cursorIsLocked = false;
@@ -372,13 +372,13 @@ public class PauseHUD : GameUI
 		currentPageIsVolumePage = true;
 		OnShowVolumePage();
 
-		if (m_gameOptions == null) { m_gameOptions = SOLMERENOptions.Get(); }
+		if (m_gameOptions == null) { m_gameOptions = ABCOptions.Get(); }
 
 		UIToggle invertXToggle = navigationButtonControls[1].GetComponent<UIToggle>();
 		UIToggle invertYToggle = navigationButtonControls[0].GetComponent<UIToggle>();
 
-		invertXToggle.startsActive = m_gameOptions.solmerenOptions.invertX;
-		invertYToggle.startsActive = m_gameOptions.solmerenOptions.invertY;
+		invertXToggle.startsActive = m_gameOptions.abcOptions.invertX;
+		invertYToggle.startsActive = m_gameOptions.abcOptions.invertY;
 	}
 	
 	private void	SetSfxVolume(float _volume)
@@ -403,7 +403,7 @@ public class PauseHUD : GameUI
 	
 	private void	SetSensitivity(float _sensitivity)
 	{
-		mGameOptions.solmerenOptions.sensitivity = _sensitivity;
+		mGameOptions.abcOptions.sensitivity = _sensitivity;
 	}
 
 	#endregion controller navigation
@@ -430,7 +430,7 @@ public class PauseHUD : GameUI
 	    autoHelpButton = navigationButtonsVolume[3].GetComponent<UIButton>();
 
 
-        gameMode = GameManager.Instance.GameMode as SOLMEREN_Cinematic_GameMode;
+        gameMode = GameManager.Instance.GameMode as ABC_Cinematic_GameMode;
 		
 		SyntheState syntheState = GameManager.Instance.GameMode.CurrentState as SyntheState;
 		if (syntheState && syntheState.SyntheReference)
@@ -458,7 +458,7 @@ public class PauseHUD : GameUI
 		musicSlider.value = mGameOptions.optionsData.musicVolume;
 		speechSlider.value = mGameOptions.optionsData.speechVolume;
 		sfxSlider.value = mGameOptions.optionsData.sfxVolume;
-		sensitivitySlider.value = mGameOptions.solmerenOptions.sensitivity;
+		sensitivitySlider.value = mGameOptions.abcOptions.sensitivity;
 	}
 	protected override void OnDisable()
 	{
@@ -473,7 +473,7 @@ public class PauseHUD : GameUI
 	protected override void	Awake()
 	{
 		base.Awake();
-		mGameOptions = SOLMERENOptions.Get();
+		mGameOptions = ABCOptions.Get();
 
 		navigationInputV = new NavigationInput ();
 		navigationInputH = new NavigationInput ();
@@ -521,7 +521,7 @@ public class PauseHUD : GameUI
     {
         if (SkipButton)
         {
-            if (GameManager.Instance.GameMode.GetType() == typeof(SOLMEREN_Cinematic_GameMode))
+            if (GameManager.Instance.GameMode.GetType() == typeof(ABC_Cinematic_GameMode))
             {
                 SkipButton.SetActive(true);
             }
@@ -542,16 +542,16 @@ public class PauseHUD : GameUI
 	{
 		EventHitBuilder eventHit = new EventHitBuilder().SetEventCategory("HUD").SetEventAction("Pause").SetEventLabel("Quit");
 		
-		SOLMERENEntryPoint.GoogleAnalytics.LogEvent(eventHit);
+		ABCEntryPoint.GoogleAnalytics.LogEvent(eventHit);
 
-		SOLMEREN_Reconstitution_GameMode rGameMode = GameManager.Instance.GameMode as SOLMEREN_Reconstitution_GameMode;
+		ABC_Reconstitution_GameMode rGameMode = GameManager.Instance.GameMode as ABC_Reconstitution_GameMode;
 		if (rGameMode)
 		{
 			ReconstitutionState state = rGameMode.CurrentState as ReconstitutionState;
 			if (state.isAutoPlay)
 			{
 				MenuMode.Menus.SwitchTo(MenuMode.MENU.QUESTLOG);
-				SOLMERENGameConfigurator.Instance.menuWhereToGo = 1;
+				ABCGameConfigurator.Instance.menuWhereToGo = 1;
 				LoadingManager.LoadLevel("Menus", GameModeForLevel.Instance.GetGameModeForScene("Menus"), "LoadingScreen");
 				return;
 			}
@@ -580,7 +580,7 @@ public class PauseHUD : GameUI
 	{
 		if (button == PopupYesNo.BUTTON.YES)
 		{
-			SOLMEREN_GameMode iGameMode = GameManager.Instance.GameMode as SOLMEREN_GameMode;
+			ABC_GameMode iGameMode = GameManager.Instance.GameMode as ABC_GameMode;
 			if (iGameMode)
 			{
 				if (Profils.current != null)
@@ -603,14 +603,14 @@ public class PauseHUD : GameUI
 
 		EventHitBuilder eventHit = new EventHitBuilder().SetEventCategory("HUD").SetEventAction("Pause").SetEventLabel("Help");
 		
-		SOLMERENEntryPoint.GoogleAnalytics.LogEvent(eventHit);
+		ABCEntryPoint.GoogleAnalytics.LogEvent(eventHit);
     }
 
 	public void		Skip()
 	{
 		EventHitBuilder eventHit = new EventHitBuilder().SetEventCategory("HUD").SetEventAction("Pause").SetEventLabel("Skip");
 		
-		SOLMERENEntryPoint.GoogleAnalytics.LogEvent(eventHit);
+		ABCEntryPoint.GoogleAnalytics.LogEvent(eventHit);
 
 		if (gameMode != null)
 		{
@@ -642,7 +642,7 @@ public class PauseHUD : GameUI
 	private void	Update()
 	{
 		if (Input.GetButtonDown("Menu") || Input.GetKeyDown(KeyCode.Escape) ||
-		    ((QASettings.platformType == RuntimePlatform.OSXEditor) && Input.GetMouseButtonUp(1) ||
+		    ((QASettings.platformType == PLATFORM_TYPE.DESKTOP) && Input.GetMouseButtonUp(1) ||
 		 Input.GetAxis("Mouse ScrollWheel") < 0 || InputMatching.GetButtonUp(InputMatching.InputKey.ButtonRight) || InputMatching.GetButtonDown(InputMatching.InputKey.ButtonStart)))
 		{
 			OnButton_Pause();
@@ -787,18 +787,18 @@ public class PauseHUD : GameUI
 	
 	public void		OnSelectPadInput()
 	{
-		if (m_gameOptions == null) { m_gameOptions = SOLMERENOptions.Get(); }
+		if (m_gameOptions == null) { m_gameOptions = ABCOptions.Get(); }
 		StateHandler.instance.ChangeInputMethod(true);
-		m_gameOptions.solmerenOptions.pad = true;
+		m_gameOptions.abcOptions.pad = true;
 		navigationInputV.DisableButtonHighlight();
 		navigationInputV.SetSelectedButton(0, true);
 	}
 
 	public void		OnSelectMouseInput()
 	{
-		if (m_gameOptions == null) { m_gameOptions = SOLMERENOptions.Get(); }
+		if (m_gameOptions == null) { m_gameOptions = ABCOptions.Get(); }
 		StateHandler.instance.ChangeInputMethod(false);
-		m_gameOptions.solmerenOptions.pad = false;
+		m_gameOptions.abcOptions.pad = false;
 		navigationInputV.EnableButtonHighlight();
 	}
 
@@ -814,10 +814,10 @@ public class PauseHUD : GameUI
 
 	public void		OnInvertYAxis(bool state)
 	{
-		if (m_gameOptions == null) { m_gameOptions = SOLMERENOptions.Get(); }
+		if (m_gameOptions == null) { m_gameOptions = ABCOptions.Get(); }
 
 		UIToggle invertYToggle = navigationButtonControls[0].GetComponent<UIToggle>();
-		if (m_gameOptions != null && m_gameOptions.solmerenOptions != null) { m_gameOptions.solmerenOptions.invertY = invertYToggle.value; }
+		if (m_gameOptions != null && m_gameOptions.abcOptions != null) { m_gameOptions.abcOptions.invertY = invertYToggle.value; }
 
 		ObservationState observationState = GameManager.Instance.GameMode.CurrentState as ObservationState;
 		if (observationState != null) { observationState.ClearLastMousePosition(); }
@@ -825,10 +825,10 @@ public class PauseHUD : GameUI
 	
 	public void		OnInvertXAxis(bool state)
 	{
-		if (m_gameOptions == null) { m_gameOptions = SOLMERENOptions.Get(); }
+		if (m_gameOptions == null) { m_gameOptions = ABCOptions.Get(); }
 		
 		UIToggle invertXToggle = navigationButtonControls[1].GetComponent<UIToggle>();
-		if (m_gameOptions != null && m_gameOptions.solmerenOptions != null) { m_gameOptions.solmerenOptions.invertX = invertXToggle.value; }
+		if (m_gameOptions != null && m_gameOptions.abcOptions != null) { m_gameOptions.abcOptions.invertX = invertXToggle.value; }
 
 		ObservationState observationState = GameManager.Instance.GameMode.CurrentState as ObservationState;
 		if (observationState != null) { observationState.ClearLastMousePosition(); }
@@ -837,7 +837,7 @@ public class PauseHUD : GameUI
 	public void		OnSensibilityChanged()
 	{
 		if (m_gameOptions != null)
-		{ m_gameOptions.solmerenOptions.sensitivity = UIProgressBar.current.value; }
+		{ m_gameOptions.abcOptions.sensitivity = UIProgressBar.current.value; }
 	}
 
 	private List<GameObject> CopyButtonList(List<GameObject> sourceButtons)

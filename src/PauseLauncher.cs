@@ -59,7 +59,7 @@ public class PauseLauncher : GameUI
 		AudioSourceManager.Pause (AudioSourceCategory.Voice, true);
 		AudioSourceManager.Pause (AudioSourceCategory.Music, true);
 		AudioSourceManager.Pause (AudioSourceCategory.SFX, true);
-		GameUI.PushUI (UIGameDesc.Menu.PAUSE, false);
+		PushUI (UIGameDesc.Menu.PAUSE, false);
 	}
 
 	public static bool CanPause()

@@ -14,6 +14,7 @@ public class Profil
 	public const string QUEST_FILENAME   = "questlog.sav";
 
 	public const int SAVE_VERSION	    = 11;
+	public const int SLOT_FIRST = 0, SLOT_SECOND = 1, SLOT_THIRD = 2;
 
 	[SerializeField]
 	int			m_version = SAVE_VERSION;

@@ -1,3 +1,4 @@
+using Galnovo;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -758,7 +759,7 @@ public class ProfilDatas
 	
 	public void SetBrainCompleted(AC.ActionListAsset puzzleRefActionList)
 	{
-		int id = ActionsListUtility.GetInstanceID(puzzleRefActionList);
+		int id = ActionListUtility.GetInstanceID(puzzleRefActionList);
 		if (id != 0 && !brainsCompleted.Contains(id))
 		{
 			brainsCompleted.Add (id);
@@ -768,7 +769,7 @@ public class ProfilDatas
 
 	public bool IsBrainCompleted(AC.ActionListAsset puzzleRefActionList)
 	{
-		int synthe = ActionsListUtility.GetInstanceID(puzzleRefActionList);
+		int synthe = ActionListUtility.GetInstanceID(puzzleRefActionList);
 		return (synthe != 0 && brainsCompleted.Contains(synthe));
 	}
 

@@ -17,7 +17,9 @@ public class Profils : Singleton<Profils>
 	
 	public enum							EVT
 	{
-		PROFIL_CHANGED
+		PROFIL_CHANGED,
+		ON_SELECTED_DATAS_CHANGED = PROFIL_CHANGED,
+		action_currentLoaded
 	}
 
 	public const int					MAX = 4;
@@ -369,7 +371,7 @@ public class Profils : Singleton<Profils>
 	
 	#region Save data
 	// ----------------------------------------------------
-	public void SaveActiveProfil(int newObjective)
+	public void SaveActiveProfil(int newObjective = -1)
 	{
 		if(activeProfil != null)
 		{
@@ -383,6 +385,7 @@ public class Profils : Singleton<Profils>
 		if(activeProfil != null)
 		{
 			activeProfil.Deserialize(null);
+			m_listeners.Notify(EVT.action_currentLoaded);
 		}
 	}
     

@@ -138,7 +138,7 @@ public class PuzzleHotspotSlideAnimation : PuzzleHotspot
 			if (animationState.speed != 0.0f && !animationState.enabled)
 			{//arrive au point ou quand on lâche le clique de l'utilisateur
 				DeactivateAnim ();
-				CurrentState = (int)StateHotspot.Default;
+				CurrentState = (int)State.Inactive;
 				return;
 			}
 			
@@ -156,7 +156,7 @@ public class PuzzleHotspotSlideAnimation : PuzzleHotspot
 			    (speed > 0 && (animationState.time >= lastTime || animationState.time < startingTime)))
 			{
 				DeactivateAnim ();
-				CurrentState = (int)StateHotspot.Default;
+				CurrentState = (int)State.Inactive;
 				firstClick = Vector3.zero;
 				float tmpTime = animationState.time < 0 ? 0 : animationState.time;
 				int cptEvent = -1;
@@ -195,7 +195,7 @@ public class PuzzleHotspotSlideAnimation : PuzzleHotspot
 			{
 				pastDistance = maxDistance * (animationState.time / animationState.length);
 				DeactivateAnim ();
-				CurrentState = (int)StateHotspot.Default;
+				CurrentState = (int)State.Inactive;
 				firstClick = Vector3.zero;
 			}//ajoute la distance parcourue à la précédente
 		}
@@ -206,7 +206,7 @@ public class PuzzleHotspotSlideAnimation : PuzzleHotspot
 			PrepareAnimation (false);
 			playerInput.SetClampScreen (false);
 		}
-		else if (CurrentState != (int)StateHotspot.Success && (playerInput.mouseState == AC.MouseState.HeldDown || (InputMatching.GetAxis (InputMatching.InputKey.AxisTriggerL) > 0.2f)))
+		else if (CurrentState != (int)StateSlideAnimation.Sticking && (playerInput.mouseState == AC.MouseState.HeldDown || (InputMatching.GetAxis (InputMatching.InputKey.AxisTriggerL) > 0.2f)))
 		{
 			IsHeldDown = true;
 			SetButtonIcon (9);
@@ -263,7 +263,7 @@ public class PuzzleHotspotSlideAnimation : PuzzleHotspot
 			SetButtonIcon (7); 
 			playerInput.SetClampScreen (true);
 			
-			if (CurrentState != (int)StateHotspot.Success)
+			if (CurrentState != (int)StateSlideAnimation.Sticking)
 			{
 				if (Distance <= (0.1f * maxDistance) && nbNotches == 0 && actionListTouch != null)
 				{
@@ -350,7 +350,7 @@ public class PuzzleHotspotSlideAnimation : PuzzleHotspot
 
 			animationState.speed = (lastTime < animationState.time) ? -animationSpeed : animationSpeed;
 			startingTime = animationState.time;
-			CurrentState = (int)StateHotspot.Success;
+			CurrentState = (int)StateSlideAnimation.Sticking;
 		}
 		else if (endDist != -1)
 		{
@@ -362,7 +362,7 @@ public class PuzzleHotspotSlideAnimation : PuzzleHotspot
 				lastTime = animationState.length;
 			animationState.speed = (lastTime < animationState.time) ? -animationSpeed : animationSpeed;
 			startingTime = animationState.time;
-			CurrentState = (int)StateHotspot.Success;
+			CurrentState = (int)StateSlideAnimation.Sticking;
 		}
 	}
 

@@ -19,7 +19,7 @@ public class PuzzleHotspotTouch : PuzzleHotspot
 	{
 		base.Activate (_distance);
 
-		if (CurrentState == (int)StateHotspot.Success)
+		if (CurrentState == (int)State.Active)
 		{
 			if (actionList != null)
 			{
@@ -27,7 +27,7 @@ public class PuzzleHotspotTouch : PuzzleHotspot
 			}
 			else
 			{
-				CurrentState = (int)StateHotspot.Default;
+				CurrentState = (int)State.Inactive;
 			}
 		}
 	}

@@ -24,7 +24,7 @@ public class PuzzleHotspotView : PuzzleHotspot
 	{
 		base.Update ();
 		
-		if (bActivated || CurrentState == (int)StateHotspot.Default || AC.ActionListManager.instance.IsGameplayBlocked ())
+		if (bActivated || CurrentState == (int)State.Inactive || AC.ActionListManager.instance.IsGameplayBlocked ())
 			return;
 		
 		AC.MainCamera mainCam = AC.KickStarter.mainCamera;

@@ -420,7 +420,7 @@ public class PuzzleState : ObservationState
 
             if (ABC_InGame_GameMode.CanInteract() && Time.timeScale != 0 && MainHUD.instance.DraggedItem == null)
             {
-                if ((QASettings.platformType == PlatformType.Desktop && Input.GetMouseButtonUp(1))
+                if ((QASettings.platformType == PLATFORM_TYPE.DESKTOP && Input.GetMouseButtonUp(1))
                   || Input.GetAxis("Mouse ScrollWheel") < 0 || (AC.StateHandler.PadInput && InputMatching.GetButtonDown(InputMatching.InputKey.ButtonRight)))
                 {
                     HUDManager.mainHUDScript.OnButton_Back();

@@ -9,9 +9,9 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 [System.Serializable]
-public class QuestEntry
+public partial class QuestEntry
 {
-	public enum STATE { INACTIVE, ACTIVE, COMPLETED }
+	public enum STATE { INACTIVE, ACTIVE, COMPLETED, AVAILABLE = INACTIVE, IN_PROGRESS = ACTIVE }
 	public delegate void Listener();
 	public delegate bool Validation(QuestEntry entry);
 
@@ -627,7 +627,7 @@ public class QuestEntry
 		return entries;
 	}
 	
-	public QuestEntry GetEntry(string id, RegexOptions options)
+	public QuestEntry GetEntry(string id, RegexOptions options = RegexOptions.None)
 	{
 		if ((this.id.Length == 0 && id.Length==0) || Regex.IsMatch(this.id, id, options))
 			return this;
@@ -648,10 +648,10 @@ public class QuestEntry
 			return null;
 		
 		// look for action or completion actions
-		if (m_actions != null && ActionsListUtility.Contains(m_actions.actions, action))
+		if (m_actions != null && ActionListUtility.Contains(m_actions.actions, action))
 			return this;
 		
-		if (m_completion != null && ActionsListUtility.Contains(m_completion.actions, action))
+		if (m_completion != null && ActionListUtility.Contains(m_completion.actions, action))
 			return this;
 		
 		// otherwise, continue to search recursively throught the childs
@@ -675,7 +675,7 @@ public class QuestEntry
 			return this;
 		 
 		// Otherwise, look for completion actions
-		if (ActionsListUtility.Match(completion, actionsList))
+		if (ActionListUtility.Match(completion, actionsList))
 			return this;
 		
 		// Otherwise, continue to search recursively throught the childs

@@ -3,7 +3,7 @@ using System.Linq;
 
 using UnityEngine;
 
-using INode = Interfacable.INode<RoadMap.Destination>;
+using DestinationNode = Interfacable.INode<RoadMap.Destination>;
 
 public class RoadMap {
     public enum STATE {
@@ -20,7 +20,7 @@ public class RoadMap {
         UNREACHABLE_DEST
     }
 
-    public class Destination : INode {
+    public class Destination : DestinationNode {
         public enum TYPE {
             UNDEFINED,
             SCENE_PORTAL,

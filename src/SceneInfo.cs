@@ -142,7 +142,7 @@ public class SceneInfo {
             }
 
             ActionGALNOVOState actionState = action != null && action is ActionGALNOVOState ? action as ActionGALNOVOState : null;
-            if (actionState != null && actionState._stateAction == ActionGALNOVOState.Action.Set) {
+            if (actionState != null && actionState._stateAction == Galnovo.GameMode.StateAction.Change) {
                 if ((actionState._stateType != null && actionState._stateType == typeof(SyntheState)) || string.Compare(actionState._stateTypeString, "SyntheState") == 0) {
                     StateParameter stateParameter = actionState._stateParameters;
                     SyntheParameter synthe_parameter = stateParameter != null && stateParameter is SyntheParameter ? stateParameter as SyntheParameter : null;

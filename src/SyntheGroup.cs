@@ -516,7 +516,7 @@ public class SyntheGroup : AutoHelp
     void OnEnterState_INTERACTION()
 	{
         // texture + particle system init
-        SyntheState state = (GameMode.gameState as SyntheState);
+        SyntheState state = (SOLMEREN.GameMode.gameState as SyntheState);
         state.AddSyntheBlurComponent(true);
 
 		MainCamera camera = KickStarter.mainCamera;
@@ -828,7 +828,7 @@ public class SyntheGroup : AutoHelp
             return;
         }
 
-        if ((operation == OP.END && ActionsListUtility.Match(m_currentActionsList, actionsList)))
+        if ((operation == OP.END && ActionListUtility.Match(m_currentActionsList, actionsList)))
         {
             // current action list ended...
             m_currentActionsList = null;

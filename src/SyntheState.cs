@@ -55,7 +55,7 @@ public class SyntheState : SOLMEREN.GameState
 
     private static void SetPlayerStatus(bool navigation, bool visible)
     {
-        ABC_InGame_GameMode gm = GameMode.Get<ABC_InGame_GameMode>();
+        ABC_InGame_GameMode gm = SOLMEREN.GameMode.Get<ABC_InGame_GameMode>();
         if (gm != null)
             gm.SetPlayerStatus(navigation, visible);
     }

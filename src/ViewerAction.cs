@@ -7,7 +7,7 @@ using UnityEditor;
 
 [System.Serializable]
 /// <summary> Action used for begin an viewer </summary>
-public class ActionBeginCloseUp : ActionObservation<SOLMEREN.CloseUpState>
+public class ActionBeginCloseUp : ActionObservation<CloseUpState>
 {
 	//! Closeup camera
 	public int			constantID2;
@@ -41,10 +41,10 @@ public class ActionBeginCloseUp : ActionObservation<SOLMEREN.CloseUpState>
 		Galnovo.GameMode gameMode = Galnovo.Singleton<Galnovo.GameManager>.Instance.GameMode;
 
 		// Do not start closeup if already executed (needed because of old save)
-		if (!(gameMode.CurrentState is SOLMEREN.CloseUpState))
+		if (!(gameMode.CurrentState is CloseUpState))
 		{
 			object[] parameters = new object[4];
-			parameters[0] = camera;
+			parameters[0] = CloseUpController.Get(linkedController, camera, enterActionList, exitActionList, hideCharacter);
 			parameters[1] = enterActionList;
 			parameters[2] = exitActionList;
 			parameters[3] = hideCharacter;
@@ -52,9 +52,9 @@ public class ActionBeginCloseUp : ActionObservation<SOLMEREN.CloseUpState>
 			// Load the viewer in the GameState
 			if (camera != null)
 			{
-				var closeUpState = gameMode.CurrentState as SOLMEREN.CloseUpState;
+				var closeUpState = gameMode.CurrentState as CloseUpState;
 				if (closeUpState == null || closeUpState.closeUpCamera != camera)
-					Galnovo.Singleton<Galnovo.GameManager>.Instance.GameMode.ChangeState<SOLMEREN.CloseUpState>(parameters);
+					Galnovo.Singleton<Galnovo.GameManager>.Instance.GameMode.ChangeState<CloseUpState>(parameters);
 			}
 			else
 				Galnovo.Log.Error("No Close Up Camera specified in action " + title);
@@ -66,7 +66,7 @@ public class ActionBeginCloseUp : ActionObservation<SOLMEREN.CloseUpState>
 
 [System.Serializable]
 /// <summary> Action used for begin interrogatory </summary>
-public class ActionBeginInterrogatory : ActionObservation<SOLMEREN.InterrogatoryState>
+public class ActionBeginInterrogatory : ActionObservation<InterrogatoryState>
 {
 	//! Interrogatory (Special or not)
 	public int					interrogatoryID;

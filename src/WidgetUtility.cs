@@ -46,7 +46,7 @@ public static class WidgetUtility
 		}
 		return null;
 	}
-	public static T GetWidget<T>(GameObject obj, string name) where T : class
+	public static T GetWidget<T>(GameObject obj, string name = null) where T : class
 	{
 		if (obj == null)
 		{

@@ -6,7 +6,7 @@ using System;
 
 namespace Galnovo
 {
-	[AttributeUsage(AttributeTargets.Field)] // now only targets fields, can be changed
+	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
 	public class SwitchableAttribute : Attribute
 	{
 		public string name;

@@ -262,7 +262,7 @@ namespace MT
 				if ( task.m_request != null ) {
 					if ( task.request.isNew || task.request.acknowledged ) {
                         result = task.m_func.Invoke ( task.m_request );
-                        task.m_request.status = result == 0 ? TaskRequest.STATUS.Successful : TaskRequest.STATUS.Failed;
+                        task.m_request.status = result == 0 ? TaskRequest.STATUS.COMPLETED : TaskRequest.STATUS.CANCELED;
 						if ( task.m_requestsQueue != null ) { // only for Task with Queue ( nullify queue request after func is done, so its re-used .... )
 							task.m_request = null;
 						}

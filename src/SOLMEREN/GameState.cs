@@ -88,10 +88,10 @@ public class GameState : Galnovo.GameState
 
 	public virtual bool OnButtonBack()
 	{
-		SOLMEREN_GameMode _gamemode = Singleton<GameManager>.Instance.GameMode as SOLMEREN_GameMode;
+		ABC_GameMode _gamemode = Singleton<GameManager>.Instance.GameMode as ABC_GameMode;
 		if (_gamemode)
 		{
-			_gamemode.PrepareStateTransition(GameMode.StateAction.Change, typeof(NavigationState));
+			_gamemode.PrepareStateTransition(Galnovo.GameMode.StateAction.Change, typeof(NavigationState));
 		}
 		return true;
 	}
@@ -126,7 +126,7 @@ public class GameState : Galnovo.GameState
     
 	protected override void Enter(FSMState stateFrom)
     {
-		Singleton<SOLMERENGameConfigurator>.Instance.quitPuzzleByPause = false;
+		Singleton<ABCGameConfigurator>.Instance.quitPuzzleByPause = false;
 		
         base.Enter(stateFrom);
 		
@@ -140,7 +140,7 @@ public class GameState : Galnovo.GameState
 		// Affichage des BrainChallenge via le HUD
 		if (stateFrom is BrainState)
 		{
-			if ((Singleton<BrainMgr>.Instance.GetCurrentQuestion().state != BrainQuestion.State.Finished) || (Singleton<BrainMgr>.Instance.GetCurrentQuestion().prevState == BrainQuestion.State.Finished) || (Singleton<BrainMgr>.Instance.GetCurrentQuestion().EndBehaviour == BrainQuestion.Behaviour.NAVIGATION))
+			if ((Singleton<BrainMgr>.Instance.GetCurrentQuestion().state != BrainQuestion.State.Finished) || (Singleton<BrainMgr>.Instance.GetCurrentQuestion().prevState == BrainQuestion.State.Finished) || (Singleton<BrainMgr>.Instance.GetCurrentQuestion().EndBehaviour == BrainQuestion.Behaviour.GOTO_GAME))
 			{
 				Singleton<UIManager>.Instance.ShowMenu(UIGameDesc.Menu.BRAIN_QUESTION.Val(), true);
 			}
@@ -167,14 +167,14 @@ public class GameState : Galnovo.GameState
 		// Set cursor
 		SetCursor(!uiFlags.HasProperty(EABCUIStateFlags.NoDynamicCursor));    // No cursor changing in navigation state
 
-		if( Singleton<SOLMERENGameConfigurator>.Instance.ExitPreparationFinished != null )
+		if( Singleton<ABCGameConfigurator>.Instance.ExitPreparationFinished != null )
 		{
-			Singleton<SOLMERENGameConfigurator>.Instance.ExitPreparationFinished();
-			Singleton<SOLMERENGameConfigurator>.Instance.ExitPreparationFinished = null;
+			Singleton<ABCGameConfigurator>.Instance.ExitPreparationFinished();
+			Singleton<ABCGameConfigurator>.Instance.ExitPreparationFinished = null;
 		}
 
 		// Now start fade in
-		if( Singleton<SOLMERENGameConfigurator>.Instance.ActionStateTransition == false )
+		if( Singleton<ABCGameConfigurator>.Instance.ActionStateTransition == false )
 		{
 			StartFadeIn();
 		}
@@ -264,17 +264,17 @@ public class GameState : Galnovo.GameState
 			{
 				HUDManager.mainHUDScript.ManageButtonActivation(true);
 			}
-			if(Singleton<SOLMERENGameConfigurator>.Instance.ExitFadeInPreparationFinished != null)
+			if(Singleton<ABCGameConfigurator>.Instance.ExitFadeInPreparationFinished != null)
 			{
-				Singleton<SOLMERENGameConfigurator>.Instance.ExitFadeInPreparationFinished();
-				Singleton<SOLMERENGameConfigurator>.Instance.ExitFadeInPreparationFinished = null;
+				Singleton<ABCGameConfigurator>.Instance.ExitFadeInPreparationFinished();
+				Singleton<ABCGameConfigurator>.Instance.ExitFadeInPreparationFinished = null;
 			}
 		}
 	}
 
 	protected virtual void StartFadeIn()
 	{
-		Fade.Start(FADE.IN, SOLMEREN_GameMode.FadeDuration, FadeTerminated);
+		Fade.Start(FADE.IN, ABC_GameMode.FadeDuration, FadeTerminated);
 	}
 
     public void FadeIn(float m_fadeInLevelDuration)

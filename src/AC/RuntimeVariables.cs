@@ -1,0 +1,10 @@
+namespace AC
+{
+	public partial class RuntimeVariables
+	{
+		public static RuntimeVariables Get()
+		{
+			return KickStarter.runtimeVariables;
+		}
+	}
+}

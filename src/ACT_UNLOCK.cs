@@ -1,0 +1,13 @@
+/*
+ * What ActionUnlock unlocks in the profile.
+ */
+public enum ACT_UNLOCK
+{
+	VIGNETTE,
+	ACHIEVEMENT,
+	CHARACTER,
+	CHARACTER_LOCATION,
+	CHARACTER_AGE,
+	CHARACTER_FACT,
+	RECONSTITUTION
+}

@@ -1,0 +1,17 @@
+/*
+ * Notifications the event popup shows, one at a time; DEFAULT is none.
+ */
+public enum GAME_EVENT
+{
+	DEFAULT,
+	NEW_OBJECTIVE,
+	NEW_CLUE,
+	NEW_BRAIN,
+	CHAR_INFOS_UPDATED,
+	NEW_TROPHY,
+	NEW_VIGNETTE,
+	NEW_RECONSTITUTION,
+	NEW_ITEM,
+	EGO_CHANGED,
+	NOTIFICATION_TUTO
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Galnovo
+{
+	/*
+	 * The framework's log lines.
+	 */
+	public static class Log
+	{
+		public static void Info(string message)
+		{
+			Debug.Log(message);
+		}
+
+		public static void Warning(string message)
+		{
+			Debug.LogWarning(message);
+		}
+
+		public static void Error(string message)
+		{
+			Debug.LogError(message);
+		}
+	}
+}

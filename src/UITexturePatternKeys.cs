@@ -1,0 +1,7 @@
+/// <summary>
+/// Names the textures of a UITexturePattern, one key per texture index.
+/// </summary>
+public interface UITexturePatternKeys
+{
+	string[] Keys { get; }
+}
