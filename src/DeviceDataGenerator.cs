@@ -39,7 +39,7 @@ public class DeviceDataGenerator
 			byte[] array2 = new byte[num];
 			Array.Copy(array, bytes.Length, array2, 0, num);
 			result = new T();
-			if (array2 != null && result.DeserializeFromBytes(array2))
+			if (array2 != null && !result.DeserializeFromBytes(array2))
 			{
 				Debug.LogWarning("Data deserialization failed, could not load game data (" + typeof(T).FullName + ")");
 			}

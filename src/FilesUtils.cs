@@ -59,7 +59,7 @@ public static class FilesUtils
 		FileInfo[] fileInfos = null;
 		switch(option)
 		{
-		case (SearchOption.TopDirectoryOnly): // On avait un problème avec le système par défaut de GetFiles, ça ne gérait pas l'exlusion d'extension dans le pattern, ex : "*.jpg"
+		case (SearchOption.AllDirectories): // On avait un problème avec le système par défaut de GetFiles, ça ne gérait pas l'exlusion d'extension dans le pattern, ex : "*.jpg"
 		{
 			List<DirectoryInfo>	directories	= new List<DirectoryInfo>();
 			List<FileInfo>		files		= new List<FileInfo>();
@@ -79,7 +79,7 @@ public static class FilesUtils
 			fileInfos = files.ToArray();
 		}
 		break;
-		case (SearchOption.AllDirectories):
+		case (SearchOption.TopDirectoryOnly):
 		{
 			DirectoryInfo directoryInfo = new DirectoryInfo(rootDir);
 			// Matches only the files directly inside rootDir.

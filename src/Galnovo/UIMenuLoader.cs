@@ -11,16 +11,18 @@ namespace Galnovo
     {
         [SerializeField]
         public int m_menuIndex;
+
+        Coroutine m_showMenu;
         
         #region Callbacks
         private void OnEnable()
         {
-            StartCoroutine( ShowMenu() );
+            m_showMenu = StartCoroutine( ShowMenu() );
         }
 
         private void OnDisable()
         {
-            StopCoroutine( ShowMenu() );
+            if (m_showMenu != null) StopCoroutine( m_showMenu );
             // Passing false hides the same menu index that ShowMenu loaded and showed.
             Singleton<UIManager>.Instance.ShowMenu((uint)m_menuIndex, false);
         }

@@ -162,7 +162,6 @@ namespace MT
 				TimeOut sleep = new TimeOut ( timeOutMs );
 				while ( !m_exitProcessed ) {
 					if ( sleep ) {  // time-out 
-						m_exitRequested = false;
 						Result ( false, STR_OP_TIMEOUT + name ) ;
 						break;
 					}
@@ -260,7 +259,7 @@ namespace MT
 					task.MonitorTaskRequests ( );
 				}
 				if ( task.m_request != null ) {
-					if ( task.request.isNew || task.request.acknowledged ) {
+					if ( task.request.isNew || task.request.acknowledged || task.request.processing ) {
                         result = task.m_func.Invoke ( task.m_request );
                         task.m_request.status = result == 0 ? TaskRequest.STATUS.COMPLETED : TaskRequest.STATUS.CANCELED;
 						if ( task.m_requestsQueue != null ) { // only for Task with Queue ( nullify queue request after func is done, so its re-used .... )

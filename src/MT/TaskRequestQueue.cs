@@ -10,7 +10,6 @@ namespace MT
 	public class TaskRequestQueue
 	{
 		
-		// capacity must be a power of two
 		private uint m_capacity = 0;
 		private uint m_capacityMask;
 		
@@ -28,15 +27,14 @@ namespace MT
 		/// </summary>
 		public TaskRequestQueue(int capacity)
 		{
-			// Capacity is rounded up to a multiple of 16, e.g. 100 becomes 112; the 256 used by
-			// Service is a power of two, so Wrap's mask of 255 wraps indices.
+			// Capacity is rounded up to a multiple of 16, e.g. 100 becomes 112; Wrap wraps indices modulo it.
 			m_capacity = (uint) Alignement.Align(capacity, 16);
 			m_capacityMask = (m_capacity > 0) ? (m_capacity-1) : 0;
 			m_queue = new TaskRequest[m_capacity];
 		}
 		
 		uint Wrap(uint value) {
-			return value & m_capacityMask;
+			return value % m_capacity;
 		}
 		
 		public bool Queue(TaskRequest request)

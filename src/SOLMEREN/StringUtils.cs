@@ -43,12 +43,15 @@ namespace SOLMEREN
 			{
 				if (IsSeparator(text[index], separators) || index >= length)
 				{
+					if (begin == -1 && !IsSeparator(text[index], separators))
+					{
+						begin = index;
+					}
 					if (begin != -1)
 					{
 
-						// At the last character the field closes inclusively, so the final field
-						// keeps its last character.
-						end = index < length ? index - 1 : index;
+						// A field closes before its separator, or inclusively at a last character that is not one.
+						end = IsSeparator(text[index], separators) ? index - 1 : index;
 
 						fields.Add(text.Substring(begin, end - begin + 1).Trim());
 					}

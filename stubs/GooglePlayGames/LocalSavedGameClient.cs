@@ -101,10 +101,5 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			}
 			callback(SavedGameRequestStatus.Success, list);
 		}
-
-		public void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback)
-		{
-			callback(SelectUIStatus.UserClosedUI, null);
-		}
 	}
 }

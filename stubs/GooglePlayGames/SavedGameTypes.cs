@@ -7,9 +7,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	public enum SavedGameRequestStatus
 	{
 		Success,
-		TimeoutError,
 		InternalError,
-		AuthenticationError,
 		BadInputError
 	}
 
@@ -17,19 +15,12 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	{
 		SavedGameSelected,
 		UserClosedUI,
-		InternalError,
-		TimeoutError,
-		AuthenticationError,
-		BadInputError
+		InternalError
 	}
 
 	public enum ConflictResolutionStrategy
 	{
 		UseLongestPlaytime,
-		UseOriginal,
-		UseUnmerged,
-		UseManual,
-		UseLastKnownGood,
 		UseMostRecentlySaved
 	}
 
@@ -49,6 +40,5 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
 		void Delete(ISavedGameMetadata metadata);
 		void FetchAllSavedGames(DataSource source, Action<SavedGameRequestStatus, List<ISavedGameMetadata>> callback);
-		void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback);
 	}
 }
