@@ -142,6 +142,7 @@ public class ABCEntryPoint : EntryPoint
     protected override void InitGameConfigurator()
     {
         base.InitGameConfigurator();
+        LoadIni();
 
         Singleton<ABCGameConfigurator>.Instance.Init();
     

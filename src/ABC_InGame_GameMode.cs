@@ -54,6 +54,7 @@ public class ABC_InGame_GameMode : ABC_GameMode
         if (LogInstance != null && LogInstance.quests != null)
         {
             LogInstance.quests.AddListener(OnQuestStateChanged);
+            LogInstance.Init();
         }
 
         Singleton<BrainMgr>.Instance.Init();

@@ -33,7 +33,7 @@ public class ActionChangeClickMesh : Action
 		NavigationEngine_PathPro pathPro = navigationManager.navigationEngine as NavigationEngine_PathPro;
 		if (pathPro != null)
 		{
-			pathPro.raycastHelper = newClickMesh;
+			KickStarter.sceneSettings.raycastHelper = newClickMesh;
 			pathPro.CacheData();
 		}
 		else

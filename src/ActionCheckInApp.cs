@@ -52,7 +52,7 @@ public class ActionCheckInApp : ActionCheck
     public override int End(List<Action> actions)
     {
         LoadEpisode();
-        return ProcessResult(true, actions);
+        return ProcessResult(episodeInApp != null && Galnovo.InAppManager.Instance.GetPreviousBuyStatus(episodeInApp.ProductId) == Galnovo.AInAppService.EProductStatus.PURCHASED, actions);
     }
 
 }

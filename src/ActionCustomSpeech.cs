@@ -302,7 +302,7 @@ public class ActionCustomSpeech : ActionSpeech
                 {
                     splitNumber++;
 
-                    string[] textLine = messageText.Split('\n');
+                    string[] textLine = LocalizationManager.GetTranslationByKey(messageText).Split('\n');
                     if (textLine.Length > splitNumber)
                     {
                         splitDelay = true;

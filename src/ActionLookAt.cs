@@ -16,6 +16,7 @@ public class ActionLookAt : Action
     public int constantIDObserver;
     public int constantIDTarget;
     public int parameterID = -1;
+    public int parameterIDTarget = -1;
     public Char observer;
     public GameObject target;
 
@@ -51,7 +52,7 @@ public class ActionLookAt : Action
     override public void AssignValues(List<ActionParameter> parameters)
     {
         observer = AssignFile <Char> (parameters, parameterID, constantIDObserver, observer);
-        target = AssignFile(parameters, parameterID, constantIDTarget, target);
+        target = AssignFile(parameters, parameterIDTarget, constantIDTarget, target);
     }
 
 

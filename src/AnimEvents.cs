@@ -290,9 +290,9 @@ public class AnimEvents : MonoBehaviour
         if (animEvent == null) return;
         if (string.IsNullOrEmpty(animEvent.stringParameter)) return;
 
-        // Tokens are split on commas and spaces, and each key is recognised by its "key:" prefix.
+        // Tokens are split on commas and trimmed, and each key is recognised by its "key:" prefix.
         // If a key repeats, the later token overrides the earlier one.
-        List<string> tokens = StringUtils.GetDelimitedFields(animEvent.stringParameter, ',', ' ');
+        List<string> tokens = StringUtils.GetDelimitedFields(animEvent.stringParameter, ',');
 
         // Keys left out keep these defaults: attach, snap to the bone and show the mesh.
         bool pickup = true;

@@ -572,7 +572,7 @@ public class BrainMainUI : GameUI
 			{
 				for (int i = 0, count = deduction.Deductions.DeductionCount; i < count; ++i)
 				{
-					if (deduction.Deductions.GetDeduction(0).Valid)
+					if (deduction.Deductions.GetDeduction(i).Valid)
 					{
 						deduction.GameDeduction = deduction.Deductions.GetDeduction(i);
 						break;

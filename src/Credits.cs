@@ -45,9 +45,13 @@ public class Credits
         {
             if (text[i] == separator || i >= index_last)
             {
+                if (index_start == -1 && text[i] != separator)
+                {
+                    index_start = i;
+                }
                 if (index_start != -1)
                 {
-                    index_end =  ((i < index_last) ? i-1 : i);
+                    index_end =  ((text[i] == separator) ? i-1 : i);
                     fields.Add(text.Substring(index_start, (index_end - index_start + 1)).Trim());
                 }
                 index_start = -1;

@@ -47,7 +47,7 @@ public class Debug_InvMgr : Singleton<Debug_InvMgr>
             {
                 if (NeedItem(mACInventoryManager.items[i], entries))
                 {
-                    if (itemcount < 5 && mRuntimeInventory.GetItem(i) == null)
+                    if (itemcount < 5 && mRuntimeInventory.GetItem(mACInventoryManager.items[i].id) == null)
                     {
                         mRuntimeInventory.Add(mACInventoryManager.items[i].id, 1, false, -1);
                         itemcount++;

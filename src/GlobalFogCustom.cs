@@ -153,12 +153,11 @@ public class GlobalFogCustom : MonoBehaviour
 
 	public void copyMainCam() {
 
-		if( GameObject.Find("copyCam") != null)
+		copyCamObj = GameObject.Find("Main Camera Copy");
+		if( copyCamObj == null)
 		{
-			return;
+			copyCamObj = new GameObject("Main Camera Copy", typeof(Camera));
 		}
-		
-		copyCamObj = new GameObject("Main Camera Copy", typeof(Camera));
 		copyCam = copyCamObj.GetComponent<Camera>();
 		copyCam.CopyFrom(cam);
 		Transform transform_cam = cam.transform;

@@ -384,7 +384,6 @@ public class MenuProfils : MenuBehaviour
     protected override void OnDisable()
     {
         base.OnDisable();
-        m_input = null;
     }
 	
 	#region Events callback	

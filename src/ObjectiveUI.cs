@@ -57,6 +57,7 @@ public class ObjectiveUI : GameUI
         }
 
         objectiveLabels.Clear();
+        objectiveGuid.Clear();
 
         m_objectives.Grid().GetComponent<UIGrid>().Reposition();
 

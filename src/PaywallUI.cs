@@ -16,7 +16,7 @@ public class PaywallUI : GameUI
 	{
 		Debug.Log("Entering Paywall");
 		
-		string id = ActionEndChapter.episodeInApp.ProductId;
+		string id = ActionCheckInApp.episodeInApp.ProductId;
 		
 		InAppManager.Instance.OnPurchaseSucceed = new AInAppService.PurchaseDelegate(this.PurchaseOk);
 		InAppManager.Instance.OnPurchaseFailed = new AInAppService.PurchaseDelegate(this.PurchaseFailed);

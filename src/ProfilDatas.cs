@@ -546,7 +546,7 @@ public class ProfilDatas
     public List<int> GetUnlockedVignetteIndexes()
     {
         List<int> result = new List<int>();
-        for (int i = 0; i < vignettes.list.Capacity; ++i)
+        for (int i = 0; i < Config<Vignettes>.Instance.list.Count; ++i)
         {
             if (vignettes.Contains(i))
             {

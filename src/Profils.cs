@@ -433,7 +433,7 @@ public class Profils : Singleton<Profils>
 					
 					bool success = profil.Deserialize(fullPath);
                     Stream memStream = Galnovo.Singleton<SaveManager>.Instance.m_loadedData;
-                    profil.Deserialize(memStream, new WrapFormatter());
+                    success = success && profil.Deserialize(memStream, new WrapFormatter());
                     if(memStream != null) memStream.Close();
 
 					if(success)

@@ -373,7 +373,7 @@ public class PuzzleHotspotSlideAnimation : PuzzleHotspot
 			endDistance != -1)
 		{
 			if ((animationState.speed < 0 &&
-				 (animationState.time - animationState.speed * Time.deltaTime) <= lastTime) ||
+				 (animationState.time + animationState.speed * Time.deltaTime) <= lastTime) ||
 				(animationState.speed > 0 &&
 				 (animationState.time + animationState.speed * Time.deltaTime) >= lastTime))
 			{

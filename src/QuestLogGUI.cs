@@ -38,7 +38,7 @@ public class QuestLogGUI : MonoBehaviour {
 	}
 
 	void Awake() {
-		DontDestroyOnLoad(m_instance);
+		DontDestroyOnLoad(gameObject);
 	}
 	void Start () {
 	

@@ -154,7 +154,7 @@ public class ReconstitutionState : CinematicState {
 
 	IEnumerator BeginReconstitution()
 	{
-		if(HelpPages.ShowTuto(HelpPages.Ident.RECONSTITUTION, TutoFinished))	yield return(null);
+		if(HelpPages.ShowTuto(HelpPages.Ident.RECONSTITUTION, TutoFinished))	yield break;
 
 		ShowGameModeTitle();
 	}

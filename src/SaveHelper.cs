@@ -71,9 +71,10 @@ public class SaveHelper : MonoBehaviour
 		if (ok && !profil.isDebugProfil)
 		{
 			SaveManager saveManager = Singleton<SaveManager>.Instance;
-			ok = profil.Deserialize((string)null);
+			ok = File.Exists(profil.fullPath);
 			if (ok)
 			{
+				Singleton<Profils>.Instance.LoadActiveProfil();
 				MemoryStream stream = saveManager.m_loadedData;
 				ok = profil.Deserialize(stream, new WrapFormatter());
 				stream.Close();

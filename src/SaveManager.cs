@@ -165,7 +165,15 @@ public class SaveManager : Galnovo.Singleton<SaveManager>
 			{
 				string path = Profil.GetQuestLogFilePath(Profils.Instance.activeProfil.slot);
 
-				return questLog.Deserialize(path);
+				m_loadedData = null;
+				bool result = questLog.Deserialize(path);
+				if (result && m_loadedData != null)
+				{
+					WrapFormatter formatter = new WrapFormatter();
+					result = questLog.Deserialize(m_loadedData, formatter) && Galnovo.Singleton<BrainMgr>.Instance.Deserialize(m_loadedData, formatter);
+					m_loadedData.Close();
+				}
+				return result;
 			}
 		}
 		return false;

@@ -546,14 +546,14 @@ public class SyntheGroup : AutoHelp
 			ResignSelf(true);
 		}
 
-        m_autoHelp.active = false;
-
 		ActivateSyntheElements(false);
 
 		if (m_success && !isAutoHelp && Profils.current != null)
         {
 			Profils.current.datas.SetSyntheCompleted(this);
 		}
+
+        m_autoHelp.active = false;
     }
 
     private void UpdateState_IDLE()
@@ -794,6 +794,8 @@ public class SyntheGroup : AutoHelp
     {
         Debug.Log(string.Format("<color=green><color=white>Disabling</color> synthe grp <color=white>{0}</color></color>", name));
 
+        Listeners.Remove(OnActionsListOperation);
+
         ActivateSyntheElements(false);
 
         m_autoHelp.Reset();
@@ -810,6 +812,7 @@ public class SyntheGroup : AutoHelp
 	{
         base.OnDestroy();
         m_instances.UnregisterInstance(this);
+        Listeners.gameplay.Remove(OnGameplayEvent);
 
         if (this == m_activeGroup)
             m_activeGroup = null;

@@ -16,12 +16,13 @@ public class WrapFormatter
 
     public void Serialize<T>(Stream stream, T graph)
     {
-        m_formatter.Serialize(stream,graph,typeof(T));
+        m_formatter.Serialize(stream, graph is MemoryStream mem ? mem.GetBuffer() : (object)graph, typeof(T)); // .NET streams are not serializable: the buffer goes, as it did
     }
 
     public T Deserialize<T>(Stream stream)
     {
-        return ((T) m_formatter.Deserialize(stream,typeof(T)));
+        object graph = m_formatter.Deserialize(stream, typeof(T));
+        return (T)(typeof(T) == typeof(MemoryStream) && graph is byte[] bytes ? new MemoryStream(bytes, 0, bytes.Length, true, true) : graph);
     }
 
     public object Deserialize(Stream stream)

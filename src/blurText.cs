@@ -120,10 +120,9 @@ public class blurText : MonoBehaviour {
 	
 	public void copyMainCam() {
 		//debug
-		if(GameObject.Find("copyCam") != null)
-			return;
-		
-		copyCamObj = new GameObject("Main Camera Copy", new System.Type[] { typeof(Camera) });
+		copyCamObj = GameObject.Find("Main Camera Copy");
+		if(copyCamObj == null)
+			copyCamObj = new GameObject("Main Camera Copy", new System.Type[] { typeof(Camera) });
 		copyCam = copyCamObj.GetComponent<Camera>();
 		//GameObject serves as a container for the camera you can actually move 
 		

@@ -8,6 +8,8 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		if (Environment.GetEnvironmentVariable("PROGRAM_ROOT") == null)
+			Environment.SetEnvironmentVariable("PROGRAM_ROOT", System.IO.Path.Combine(AppContext.BaseDirectory, "Data"));
 		Scenes.Setup();
 		Engine.RunFrames(1);
 		string line;

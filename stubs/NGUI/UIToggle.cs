@@ -175,15 +175,13 @@ public class UIInput : MonoBehaviour
 	// Types text at the end, as each key would add it (onValidate may change or refuse a character).
 	public void Insert(string text)
 	{
-		string s = mValue;
 		foreach (char ch in text)
 		{
-			char c = onValidate != null ? onValidate(s, s.Length, ch) : ch;
+			char c = onValidate != null ? onValidate(mValue, mValue.Length, ch) : ch;
 			if (c == 0) continue;
-			if (characterLimit > 0 && s.Length >= characterLimit) break;
-			s += c;
+			if (characterLimit > 0 && mValue.Length >= characterLimit) break;
+			value = mValue + c;
 		}
-		value = s;
 	}
 
 	void Update()

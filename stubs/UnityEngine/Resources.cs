@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): assets loaded from JSON views/data and text files in Resources/; blank art placeholders.
+// Stand-in for Unity (UnityEngine): assets loaded from JSON views/data and text files in Resources/; blank art placeholders, or art with the fields of its .asset.json.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -55,7 +55,7 @@ namespace UnityEngine
 		{
 			Object asset = null;
 			bool text = type == typeof(Object) || typeof(TextAsset).IsAssignableFrom(type);
-			bool data = type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type);
+			bool data = type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type) || IsArt(type);
 			bool view = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
 			string file = Path.Combine(Engine.ResourcesRoot, path);
 			if (view && File.Exists(file + ".prefab.json"))
@@ -65,7 +65,7 @@ namespace UnityEngine
 			}
 			else if (data && File.Exists(file + ".asset.json"))
 			{
-				asset = Cached(file + ".asset.json", f => (Object)Build(JObject.Parse(File.ReadAllText(f)), typeof(ScriptableObject), null, Path.GetFileName(path)));
+				asset = Cached(file + ".asset.json", f => (Object)Build(JObject.Parse(File.ReadAllText(f)), IsArt(type) ? type : typeof(ScriptableObject), null, Path.GetFileName(path)));
 			}
 			else if (text && s_text.Any(e => File.Exists(file + e)))
 			{
