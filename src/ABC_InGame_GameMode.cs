@@ -261,6 +261,7 @@ public class ABC_InGame_GameMode : ABC_GameMode
         }
 
         Singleton<AutomaticHelp>.Instance.Update();
+        Config<HelpPages>.Instance.Update();
 
         Singleton<BrainMgr>.Instance.Update();
 

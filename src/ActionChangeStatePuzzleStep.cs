@@ -35,7 +35,6 @@ public class ActionChangeStatePuzzleStep : Action
 
         if (!isRunning)
         {
-            isRunning = true;
             if (puzzleReference != null && stepReferenceId != -1)
             {
                 for (int i=0; i<puzzleReference.Steps.Count; ++i)

@@ -123,7 +123,7 @@ public class HelpPages : Config<HelpPages>
             m_list = new PageList();
     }
 
-    void Update()
+    public void Update()
     {
         if (m_tutoEventToNotify.Count > 0 && PopupEvent.available)
         {

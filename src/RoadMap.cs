@@ -402,12 +402,13 @@ public class RoadMap {
     }
 
     private void MonitorSceneLoading() {
+        string nextScene = GetNextSceneName();
         if (UpdateCurScene() == false) {
             Reset(ERROR.UNREACHABLE_DEST);
             return;
         }
 
-        if ((Application.loadedLevelName == GetCurSceneName()) == true) {
+        if ((Application.loadedLevelName == nextScene) == true) {
             Debug.Log(string.Format("<color=green><color=white>Roadmap</color> resuming after loading scene <color=white>{0}</color></color>", Application.loadedLevelName));
             m_state.cur = (int)STATE.SELECT_DESTINATION;
         }

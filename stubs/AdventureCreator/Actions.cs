@@ -55,7 +55,6 @@ namespace AC
 		// One step of the action: returns the seconds to wait; while isRunning stays set, Run is called again after it.
 		public virtual float Run()
 		{
-			isRunning = false;
 			return 0f;
 		}
 

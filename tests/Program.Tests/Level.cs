@@ -25,6 +25,8 @@ public static class Level
 			ABC_InGame_GameMode mode = Singleton<GameManager>.Instance.GameMode as ABC_InGame_GameMode;
 			if (mode != null && mode.enabled && mode.CurrentState != null && mode.CurrentState.enabled)
 			{
+				// One more frame, so that what the first state shows has started (MainHUD.Start).
+				Engine.RunFrame();
 				return mode;
 			}
 			Engine.RunFrame();
