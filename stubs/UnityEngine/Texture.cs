@@ -72,6 +72,10 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
+		RenderTexture()
+		{
+		}
+
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default)
 		{
 			this.width = width;

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using AC;
-using AC.CharacterData;
 using Galnovo;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
