@@ -28,6 +28,8 @@ namespace Galnovo
 		{
 			if (m_gameMode != null)
 			{
+				// Gone at once, as a scene change takes the scene's objects: nothing of it runs once it is no longer the mode.
+				m_gameMode.gameObject.SetActive(false);
 				m_gameMode.Dispose();
 				Destroy(m_gameMode.gameObject);
 			}
