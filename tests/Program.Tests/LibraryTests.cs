@@ -139,13 +139,39 @@ public class LibraryTests : EngineTest
 	[Fact]
 	public void J48_DeviceData_LoadsOnThisDeviceAndRefusesAnotherDevicesData()
 	{
-		ABCInAppData data = new ABCInAppData();
-		data.autoSolveCount = 7;
-		string saved = DeviceDataGenerator.SaveData(data);
-		Assert.Equal(7, DeviceDataGenerator.LoadData<ABCInAppData>(saved).autoSolveCount);
-		byte[] raw = Obfuscator.Deobfuscate(System.Convert.FromBase64String(saved));
-		raw[0] ^= 0xFF;
-		Assert.Null(DeviceDataGenerator.LoadData<ABCInAppData>(System.Convert.ToBase64String(Obfuscator.Obfuscate(raw))));
+		TextWriter output = System.Console.Out;
+		StringWriter log = new StringWriter();
+		System.Console.SetOut(log);
+		try
+		{
+			ABCInAppData data = new ABCInAppData();
+			data.autoSolveCount = 7;
+			string saved = DeviceDataGenerator.SaveData(data);
+			Assert.Equal(7, DeviceDataGenerator.LoadData<ABCInAppData>(saved).autoSolveCount);
+			Assert.DoesNotContain("deserialization failed", log.ToString());
+			byte[] raw = Obfuscator.Deobfuscate(System.Convert.FromBase64String(saved));
+			raw[0] ^= 0xFF;
+			Assert.Null(DeviceDataGenerator.LoadData<ABCInAppData>(System.Convert.ToBase64String(Obfuscator.Obfuscate(raw))));
+		}
+		finally
+		{
+			System.Console.SetOut(output);
+		}
+	}
+
+	[Fact]
+	public void UIMenuLoader_DisabledWhileLoading_LeavesItsMenuHidden()
+	{
+		Level.Load("lon_sco_01_street_morning");
+		uint help = UIGameDescExt.Val(UIGameDesc.Menu.HELP);
+		GameObject holder = new GameObject("Loader");
+		holder.SetActive(false);
+		UIMenuLoader loader = holder.AddComponent<UIMenuLoader>();
+		loader.m_menuIndex = (int)help;
+		holder.SetActive(true);
+		loader.enabled = false;
+		Engine.RunFrames(3);
+		Assert.False(Singleton<UIManager>.Instance.IsMenuShown(help));
 	}
 
 	[Fact]
