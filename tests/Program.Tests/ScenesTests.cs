@@ -177,13 +177,17 @@ public class ScenesTests : EngineTest
 		{
 			new GameObject("SceneCamera", typeof(Camera));
 			Assert.NotNull(KickStarter.gameEngine);
-			CinemaDirector.Cutscene cutscene = new GameObject("Cutscene").AddComponent<CinemaDirector.Cutscene>();
+			// Built inactive, as a scene's objects are set before they wake.
+			GameObject root = new GameObject("Cutscene");
+			root.SetActive(false);
+			CinemaDirector.Cutscene cutscene = root.AddComponent<CinemaDirector.Cutscene>();
 			cutscene.Duration = 8f;
 			CinemaDirector.SceneTitleEvent title = Event<CinemaDirector.SceneTitleEvent>(cutscene, 2f);
 			title.date_key = "scene_title_date_andover";
 			title.desc_key = "scene_title_desc_andover";
 			Event<CinemaDirector.PlaySpeechEvent>(cutscene, 3f).key = "cin_intro_line_01";
 			Event<CinemaDirector.LoadSceneEvent>(cutscene, 7f).SceneName = c_level;
+			root.SetActive(true);
 			cutscene.Play();
 		});
 		Engine.RegisterScene(c_level, () => { });
