@@ -2,6 +2,7 @@ using AC;
 using Galnovo;
 using UnityEngine;
 using Xunit;
+using static Level;
 
 public class BrainPuzzleTests : EngineTest
 {
@@ -113,11 +114,6 @@ public class BrainPuzzleTests : EngineTest
 		}
 	}
 
-	static T Menu<T>(UIGameDesc.Menu menu) where T : Component
-	{
-		return Singleton<UIManager>.Instance.GetMenu<T>(menu.Val());
-	}
-
 	static T WaitState<T>() where T : Galnovo.GameState
 	{
 		for (int i = 0; i < 300 && !(GameManager.Instance.GameMode.CurrentState is T && !Fade.pending); i++)
@@ -211,13 +207,6 @@ public class BrainPuzzleTests : EngineTest
 		Assert.Equal(BrainQuestion.State.Opened, q.state);
 		Assert.Equal(3, q.NbDrops);
 		Assert.Same(Clue("brain_clue_ring"), ((BrainNodeClue)q.Root.GetChild(0)).GameClue);
-	}
-
-	static T Act<T>(System.Action<T> set) where T : AC.Action
-	{
-		T action = ScriptableObject.CreateInstance<T>();
-		set(action);
-		return action;
 	}
 
 	// A list the level holds (a hotspot's use or a trigger's), run as the player sets it off.

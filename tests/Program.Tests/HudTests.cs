@@ -2,24 +2,15 @@ using AC;
 using Galnovo;
 using UnityEngine;
 using Xunit;
+using static Level;
 
 public class HudTests : EngineTest
 {
 	const string c_level = "lon_sco_01_street_morning";
 
-	static T Menu<T>(UIGameDesc.Menu menu) where T : Component
-	{
-		return Singleton<Galnovo.UIManager>.Instance.GetMenu<T>(menu.Val());
-	}
-
 	static bool Shown(UIGameDesc.Menu menu)
 	{
 		return Singleton<Galnovo.UIManager>.Instance.IsMenuShown(menu.Val());
-	}
-
-	static QuestEntry Entry(string id)
-	{
-		return Config<QuestLog>.Instance.quests.GetEntry(id);
 	}
 
 	static ABC_InGame_GameMode Load(System.Action setup = null)

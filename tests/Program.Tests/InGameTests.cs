@@ -5,15 +5,11 @@ using Galnovo;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
+using static Level;
 
 public class InGameTests : EngineTest
 {
 	const string c_level = "lon_sco_01_street_morning";
-
-	static QuestEntry Entry(string id)
-	{
-		return Config<QuestLog>.Instance.quests.GetEntry(id);
-	}
 
 	// Ends a step's list as the level's hotspot would run it, then lets the quest log move on.
 	static void Complete(string step)

@@ -2,16 +2,12 @@ using AC;
 using Galnovo;
 using UnityEngine;
 using Xunit;
+using static Level;
 
 public class InteractionTests : EngineTest
 {
 	const string c_level = "lon_sco_01_street_morning";
 	const string c_next = "lon_sco_02_street_afternoon";
-
-	static QuestEntry Entry(string id)
-	{
-		return Config<QuestLog>.Instance.quests.GetEntry(id);
-	}
 
 	static ActionListAsset List(string name)
 	{

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Galnovo;
 using UnityEngine;
 
@@ -9,9 +8,6 @@ public static class Level
 	public static ABC_InGame_GameMode Load(string sceneName, System.Action setup = null)
 	{
 		Game.ToMainMenu();
-		// The toast's run-wide state, as a fresh process has it.
-		typeof(PopupEvent).GetField("m_param", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		PopupEvent.isActive = PopupEvent.isPaused = false;
 		Engine.RegisterScene(sceneName, setup ?? (() => { }));
 		ABCLoadingManager.LoadLevel(sceneName, typeof(ABC_InGame_GameMode), "LoadingScreen");
 		return Run();
@@ -32,5 +28,23 @@ public static class Level
 			Engine.RunFrame();
 		}
 		throw new System.TimeoutException("The level did not load");
+	}
+
+	// What the in-game tests look up or make.
+	public static QuestEntry Entry(string id)
+	{
+		return Config<QuestLog>.Instance.quests.GetEntry(id);
+	}
+
+	public static T Menu<T>(UIGameDesc.Menu menu) where T : Component
+	{
+		return Singleton<UIManager>.Instance.GetMenu<T>(menu.Val());
+	}
+
+	public static T Act<T>(System.Action<T> set = null) where T : AC.Action
+	{
+		T action = ScriptableObject.CreateInstance<T>();
+		set?.Invoke(action);
+		return action;
 	}
 }

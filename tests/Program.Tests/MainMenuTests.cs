@@ -27,22 +27,8 @@ public class MainMenuTests : EngineTest
 	static void Restart()
 	{
 		Engine.Reset();
-		Fresh();
 		Game.Boot();
 		Game.Run("key Escape", "frames 20", "click Button_Start", "frames 45", "click Button_Profil_A", "frames 25");
-	}
-
-	// Run-wide state the game keeps in statics (a new process starts without it).
-	static void Fresh()
-	{
-		SOLMEREN.OptionsCache.Refresh();
-		typeof(MenuMain).GetField("firstMenuDisplay", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
-	}
-
-	static void ToMainMenu()
-	{
-		Fresh();
-		Game.ToMainMenu();
 	}
 
 	// The options record as it is stored (binary, the default save method).
@@ -60,7 +46,7 @@ public class MainMenuTests : EngineTest
 	[Fact]
 	public void J06_MainMenu_ShowsTheProfileAndOpensItsPages()
 	{
-		ToMainMenu();
+		Game.ToMainMenu();
 		string screen = Game.Screen();
 		Assert.Contains("Main/Label_Name: label \"Alice\"", screen);
 		Assert.Contains("Main/Label_Progression: label \"0%\"", screen);
@@ -81,7 +67,7 @@ public class MainMenuTests : EngineTest
 	[Fact]
 	public void J07_Play_NewGameAsksForTheIntroSceneInCinematicMode()
 	{
-		ToMainMenu();
+		Game.ToMainMenu();
 		Game.Run("click Button_Play", "frames 120");
 		Assert.Equal("cin_intro_01", SceneManager.GetActiveScene().name);
 		Assert.IsType<ABC_Cinematic_GameMode>(Galnovo.Singleton<Galnovo.GameManager>.Instance.GameMode);
@@ -90,7 +76,7 @@ public class MainMenuTests : EngineTest
 	[Fact]
 	public void J07_Play_AFinishedGameIsResetBeforeTheIntro()
 	{
-		ToMainMenu();
+		Game.ToMainMenu();
 		Profils.current.datas.progression = 1f;
 		Game.Run("click Button_Play", "frames 120");
 		Assert.Equal(-1f, Profils.current.datas.progression);
@@ -100,7 +86,7 @@ public class MainMenuTests : EngineTest
 	[Fact]
 	public void J08_RateNow_RatedAnswerIsSavedAndHidesTheButton()
 	{
-		ToMainMenu();
+		Game.ToMainMenu();
 		Assert.False(Saved().alreadyRated);
 		Game.Run("answer RATED", "click Button_RateNow", "frames 3");
 		Assert.True(Saved().alreadyRated);
@@ -110,7 +96,7 @@ public class MainMenuTests : EngineTest
 	[Fact]
 	public void J08_RateDialog_OpensByItselfOnTheThirdLaunchAndDeclines()
 	{
-		ToMainMenu();
+		Game.ToMainMenu();
 		Restart();
 		Assert.Equal(2, Saved().numLaunch);
 		Assert.False(Saved().declinedRate);
@@ -123,7 +109,7 @@ public class MainMenuTests : EngineTest
 	[Fact]
 	public void J09_Options_ChangesAreSavedOnCloseAndKeptAfterRestart()
 	{
-		ToMainMenu();
+		Game.ToMainMenu();
 		Game.Run("click Button_Options", "frames 3", "click Voice_FR", "click Toggle_Subtitles");
 		Click(Ui.Find("LangGrid").transform.GetChild(1).gameObject);
 		Assert.Contains("Tab_Lang/Label: label \"Langue\"", Game.Screen());
@@ -153,7 +139,7 @@ public class MainMenuTests : EngineTest
 	[Fact]
 	public void J09_Resolution_IsKeptWhenConfirmedAndRevertedAfter10Seconds()
 	{
-		ToMainMenu();
+		Game.ToMainMenu();
 		Game.Run("click Button_Options", "frames 3", "click Tab_Video", "frames 2");
 		UIScrollablePopupList list = UnityEngine.Object.FindObjectOfType<MenuOptions>().resolutionPopupList;
 		list.value = "1280x720";
@@ -177,7 +163,7 @@ public class MainMenuTests : EngineTest
 	[Fact]
 	public void J10_FirstRun_SavesDefaultsWithTheClueCounterEncrypted()
 	{
-		ToMainMenu();
+		Game.ToMainMenu();
 		ABCOptionsData saved = Saved();
 		Assert.Equal(1, saved.numLaunch);
 		Assert.Equal((int)LANG.English, saved.language);
@@ -196,7 +182,6 @@ public class MainMenuTests : EngineTest
 		data.ermc = SecureClues.EncryptValue(ABCOptions.Options_Key, "42", null);
 		PlayerPrefsGalnovo.SetString(ABCOptions.Options_Key, Serializer.SerializeObjectBinary(data));
 		PlayerPrefsGalnovo.Save();
-		Fresh();
 		Game.Boot();
 		ABCOptions options = ABCOptions.Get();
 		Assert.Equal((int)LANG.English, options.abcOptions.language);
@@ -212,7 +197,6 @@ public class MainMenuTests : EngineTest
 	[InlineData(SaveMethod.Binary, "AAEAAAD")]
 	public void J10_SavePrefs_RoundTripsInEachSaveMethod(SaveMethod method, string start)
 	{
-		Fresh();
 		Game.Boot();
 		KickStarter.settingsManager.saveMethod = method;
 		ABCOptions options = ABCOptions.Get();
@@ -232,7 +216,7 @@ public class MainMenuTests : EngineTest
 	[Fact]
 	public void J14_Achievements_ShowUnlockedTrophiesAndMarkTheUnseen()
 	{
-		ToMainMenu();
+		Game.ToMainMenu();
 		Profils.current.datas.UnlockAchievement(0);
 		Profils.current.datas.UnlockAchievement(2);
 		Game.Run("click Button_Achievements", "frames 3");
@@ -258,7 +242,7 @@ public class MainMenuTests : EngineTest
 	[Fact]
 	public void J15_Episodes_TabsSwitchThePages()
 	{
-		ToMainMenu();
+		Game.ToMainMenu();
 		Game.Run("click Button_Episodes", "frames 2", "click Button_ShowConsommables");
 		Assert.Contains("Label_Consommables", Game.Screen());
 		Assert.DoesNotContain("Label_Episodes", Game.Screen());
@@ -271,7 +255,7 @@ public class MainMenuTests : EngineTest
 	public void J17_Facebook_LoginThenShareSavesTheRewardFlag()
 	{
 		Facebook.Unity.FB.LogOut();
-		ToMainMenu();
+		Game.ToMainMenu();
 		Game.Run("click Button_Facebook", "frames 2");
 		Assert.Contains("Label_Login: label \"Log in\"", Game.Screen());
 		Assert.Contains("Label_RecompShare", Game.Screen());
@@ -289,7 +273,7 @@ public class MainMenuTests : EngineTest
 	public void J18_DebugMenu_JumpsToTheObjectiveWithItsItems()
 	{
 		Environment.SetEnvironmentVariable("PROGRAM_DEBUG", "1");
-		ToMainMenu();
+		Game.ToMainMenu();
 		Game.Run("click Button_Debug", "frames 2");
 		Assert.Contains("Debug/Item_1/Label: label \"Obj1  lon_sco_01_street_morning\\nMeet the inspector\"", Game.Screen());
 		Game.Run("click Button_Nxt", "frames 2");

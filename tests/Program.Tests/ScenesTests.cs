@@ -3,15 +3,11 @@ using AC;
 using Galnovo;
 using UnityEngine;
 using Xunit;
+using static Level;
 
 public class ScenesTests : EngineTest
 {
 	const string c_level = "lon_sco_01_street_morning";
-
-	static T Menu<T>(UIGameDesc.Menu menu) where T : Component
-	{
-		return Singleton<Galnovo.UIManager>.Instance.GetMenu<T>(menu.Val());
-	}
 
 	static Galnovo.GameState Current
 	{
@@ -28,13 +24,6 @@ public class ScenesTests : EngineTest
 		ActionListAsset asset = ScriptableObject.CreateInstance<ActionListAsset>();
 		asset.actions = actions.ToList();
 		return asset;
-	}
-
-	static T Act<T>(System.Action<T> set = null) where T : Action
-	{
-		T action = ScriptableObject.CreateInstance<T>();
-		set?.Invoke(action);
-		return action;
 	}
 
 	static void Run(ActionListAsset list, int frames = 60)
