@@ -1,12 +1,13 @@
 /*
- * The automatic solver's clue counter: a clue is used each time the solver runs, unless the
- * infinite clue pack (the non-consumable store product of the pack_infinite kind, among the
- * Resources/InApp products) has been bought.
+ * The automatic solver's panel (UIGameDesc.Menu.AUTO_SOLVER), shown from the HUD's hint button:
+ * its button uses a clue and starts the automatic help. A clue is used each time the solver runs,
+ * unless the infinite clue pack (the non-consumable store product of the pack_infinite kind, among
+ * the Resources/InApp products) has been bought. Clue packs are bought through the MenuInApp beside it.
  */
 using UnityEngine;
 using Galnovo;
 
-public static class AutoSolverUI
+public class AutoSolverUI : GameUI
 {
 	public static AInAppService.EProductStatus InfiniteClueStatus()
 	{
@@ -26,5 +27,12 @@ public static class AutoSolverUI
 			return;
 		options.RemainingClues = Mathf.Max(0, options.remaining_clues - 1);
 		options.SavePrefs();
+	}
+
+	public void OnButton_Use()
+	{
+		Pop(true);
+		ConsumeClue();
+		(Singleton<GameManager>.Instance.GameMode as ABC_InGame_GameMode).AutoSolve();
 	}
 }

@@ -24,6 +24,7 @@ public class MainHUD : GameUI
 
 	public GameObject rightPanelContainer;
 	public UIButton foldButton;
+	public UIButton hintButton;
 	public UIButton[] rightPanelButtons;
 	public UIButton backButton;
 	public UIButton closeButton;
@@ -1031,6 +1032,7 @@ public class MainHUD : GameUI
 
 	public void ManageAutoSolveActivation(bool activate)
 	{
+		ManageButtonActivation(activate, hintButton);
 	}
 
 	private void ManageButtonActivation(bool activate, UIButton button)
@@ -1078,6 +1080,7 @@ public class MainHUD : GameUI
             if (Singleton<AutomaticHelp>.Instance.CurrentState != AutomaticHelp.State.Idle || mPlayerInput.activeConversation != null)
                 return;
         }
+		ManageAutoSolveActivation(activate);
     }
 
 	public void LockInventory(bool lockInventory)
@@ -1439,11 +1442,13 @@ public class MainHUD : GameUI
 
 	public bool HasItem(int itemID)
 	{
-		return false;
+		return mLocalInventory != null && mLocalInventory.GetItem(itemID) != null;
 	}
 
 	public void ShowInventory()
 	{
+		if (!bInventory)
+			ToggleInventory(true);
 	}
 
 	public void OnBack()

@@ -59,12 +59,11 @@ public class EventDelegate
 		}
 		if (target == null || string.IsNullOrEmpty(methodName))
 			return false;
-		MethodInfo mi = null;
-		for (Type t = target.GetType(); t != null && mi == null; t = t.BaseType)
-		{
-			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (m.Name == methodName && m.GetParameters().Length == (parameters != null ? parameters.Length : 0)) { mi = m; break; }
-		}
+		MethodInfo mi = Find(target.GetType());
+		// A view names the target by its object: then it is the component of that object that has the method.
+		foreach (MonoBehaviour other in target.GetComponents<MonoBehaviour>())
+			if (mi == null && (mi = Find(other.GetType())) != null)
+				target = other;
 		if (mi == null)
 		{
 			Debug.LogError("EventDelegate: " + target.GetType() + " has no method " + methodName);
@@ -75,6 +74,16 @@ public class EventDelegate
 			args[i] = parameters[i] != null ? parameters[i].value : null;
 		mi.Invoke(target, args);
 		return true;
+	}
+
+	MethodInfo Find(Type type)
+	{
+		for (Type t = type; t != null; t = t.BaseType)
+		{
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (m.Name == methodName && m.GetParameters().Length == (parameters != null ? parameters.Length : 0)) return m;
+		}
+		return null;
 	}
 
 	public override bool Equals(object obj)

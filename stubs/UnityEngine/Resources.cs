@@ -184,10 +184,11 @@ namespace UnityEngine
 			go.layer = (int?)json["layer"] ?? 0;
 			foreach (JObject c in json["components"] ?? new JArray())
 			{
-				Type type = FindType((string)c["type"]);
+				// "component" names it where the component has a field of its own called "type".
+				Type type = FindType((string)(c["component"] ?? c["type"]));
 				if (type == null || !typeof(Component).IsAssignableFrom(type))
 				{
-					Debug.LogError("Unknown component " + c["type"] + " on " + go.name);
+					Debug.LogError("Unknown component " + (c["component"] ?? c["type"]) + " on " + go.name);
 					continue;
 				}
 				members.Add(new KeyValuePair<object, JObject>(type == typeof(Transform) ? go.transform : go.AddComponent(type), c));
@@ -202,7 +203,7 @@ namespace UnityEngine
 		static void Apply(object target, JObject json, GameObject root)
 		{
 			Type tag = FindType((string)json["type"]);
-			foreach (JProperty p in json.Properties().Where(p => p.Name != "type" || tag == null || !tag.IsInstanceOfType(target)))
+			foreach (JProperty p in json.Properties().Where(p => p.Name != "component" && (p.Name != "type" || tag == null || !tag.IsInstanceOfType(target))))
 			{
 				bool found = false;
 				for (Type t = target.GetType(); t != null && !found; t = t.BaseType)

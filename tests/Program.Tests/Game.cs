@@ -30,6 +30,7 @@ public static class Game
 		ABCEntryPoint.applicationListeners = new Listeners<APPLICATION_EVENT>();
 		typeof(ABCEntryPoint).GetField("m_sceneEventslisteners", c_static).SetValue(null, new Listeners<SCENE_EVENT>());
 		typeof(AC.Listeners).TypeInitializer.Invoke(null, null);
+		typeof(AC.AdvGame).GetField("s_references", c_static).SetValue(null, null);
 		HelpPages.m_tutoEventToNotify.Clear();
 		HelpPages.m_tutoEventToNotifyDelegate.Clear();
 		SOLMEREN.OptionsCache.Refresh();

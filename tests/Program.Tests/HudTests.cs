@@ -99,15 +99,35 @@ public class HudTests : EngineTest
 		Engine.RunFrames(10);
 		Assert.True(Entry("obj_01_step_01").completed);
 
-		// The examined item's view, as its inventory puzzle shows it.
-		ItemViewUI view = Menu<ItemViewUI>(UIGameDesc.Menu.ITEM_VIEW);
-		view.LoadItem(KickStarter.runtimeInventory.GetItem(1));
-		view.UpdateDesc();
-		Singleton<Galnovo.UIManager>.Instance.ShowMenu(UIGameDesc.Menu.ITEM_VIEW.Val(), true);
+		// A click on the slot examines the item: its inventory puzzle with the item's view; Modify runs the item's list.
+		Click("MAIN_HUD(Clone)/Inventory/Slot5");
+		Engine.RunFrames(70);
+		Assert.IsType<PuzzleState>(Singleton<GameManager>.Instance.GameMode.CurrentState);
 		Assert.Equal("Letter", Label("ITEM_VIEW(Clone)/Name"));
 		Assert.Contains("A letter without a stamp.", Label("ITEM_VIEW(Clone)/Description"));
 		Click("ITEM_VIEW(Clone)/Button_Modify");
-		Engine.RunFrames(5);
+		Assert.Null(KickStarter.runtimeInventory.GetItem(1));
+		Assert.NotNull(KickStarter.runtimeInventory.GetItem(2));
+		Click("MAIN_HUD(Clone)/Button_Close");
+		Engine.RunFrames(30);
+		Assert.IsType<NavigationState>(Singleton<GameManager>.Instance.GameMode.CurrentState);
+	}
+
+	[Fact]
+	public void J28_InventoryModifyAction_RunsTheItemsListOnlyWhenItIsCarried()
+	{
+		Load();
+		KickStarter.runtimeInventory.Add(0, 1, false, -1);
+		ActionList list = new GameObject("List").AddComponent<ActionList>();
+		list.actions.Add(Act<ActionInventoryModify>(a => a.targetItem = 1));
+		list.Interact();
+		Engine.RunFrames(30);
+		Assert.NotNull(KickStarter.runtimeInventory.GetItem(0));
+		Assert.Null(KickStarter.runtimeInventory.GetItem(2));
+
+		KickStarter.runtimeInventory.Add(1, 1, false, -1);
+		list.Interact();
+		Engine.RunFrames(30);
 		Assert.Null(KickStarter.runtimeInventory.GetItem(1));
 		Assert.NotNull(KickStarter.runtimeInventory.GetItem(2));
 	}
@@ -191,19 +211,28 @@ public class HudTests : EngineTest
 	}
 
 	[Fact]
-	public void J32_AutomaticHelp_RunsTheStepThenTheGaugeRefills()
+	public void J32_AutomaticHelp_TheHintPanelsButtonRunsTheStepThenTheGaugeRefills()
 	{
-		ABC_InGame_GameMode mode = Load();
+		Load();
 		ProfilDatas datas = Profils.current.datas;
+		UIButton hint = MainHUD.instance.hintButton;
 		datas.autoHelp = 0.5f;
-		mode.AutoSolve();
+		Click("MAIN_HUD(Clone)/BottomRight/Button_Hint");
+		Click("HELP(Clone)/Button_Back");
+		Assert.True(Shown(UIGameDesc.Menu.AUTO_SOLVER));
+		Click("AUTO_SOLVER(Clone)/Button_Use");
+		Assert.False(Shown(UIGameDesc.Menu.AUTO_SOLVER));
 		Assert.Equal(AutomaticHelp.State.Idle, Singleton<AutomaticHelp>.Instance.CurrentState);
 
 		datas.autoHelp = 1f;
-		mode.AutoSolve();
+		Click("MAIN_HUD(Clone)/BottomRight/Button_Hint");
+		Assert.True(Ui.Click("AUTO_SOLVER(Clone)/Button_Use"));
+		Assert.NotEqual(AutomaticHelp.State.Idle, Singleton<AutomaticHelp>.Instance.CurrentState);
+		Assert.False(hint.isEnabled);
 		Engine.RunFrames(10);
 		Assert.True(Entry("obj_01_step_01").completed);
 		Assert.Equal(AutomaticHelp.State.Idle, Singleton<AutomaticHelp>.Instance.CurrentState);
+		Assert.True(hint.isEnabled);
 		Assert.True(datas.autoHelp < 0.01f);
 		Engine.RunFrames(300);
 		Assert.Equal(10f / 300f, datas.autoHelp, 2);
