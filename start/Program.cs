@@ -37,7 +37,7 @@ public static class Program
 			break;
 		case "click":
 			if (!Ui.Click(rest))
-				Console.WriteLine("click: no active object " + rest);
+				Console.WriteLine((Ui.Find(rest) == null ? "click: no active object " : "click: outside the modal popup ") + rest);
 			Engine.RunFrames(1);
 			break;
 		case "key":

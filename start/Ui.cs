@@ -8,9 +8,14 @@ using UnityEngine;
 public static class Ui
 {
 	// An active object by its path from a root object ("UI Root/Menu/Button_Play"), or by the end of its path
-	// ("Button_Play", "Menu/Button_Play") when only one object has it.
+	// ("Button_Play", "Menu/Button_Play") when only one object has it; "<path>#N" takes the Nth active object with
+	// that path or end of path, in the order `screen` lists them.
 	public static GameObject Find(string path)
 	{
+		int n = 0;
+		int hash = path.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n))
+			path = path.Substring(0, hash);
 		GameObject found = null;
 		int count = 0;
 		foreach (GameObject root in Engine.RootObjects())
@@ -18,16 +23,29 @@ public static class Ui
 			foreach (Transform t in root.GetComponentsInChildren<Transform>())
 			{
 				string full = Path(t);
-				if (full == path)
+				if (full == path && n == 0)
 					return t.gameObject;
-				if (full.EndsWith("/" + path))
+				if (full == path || full.EndsWith("/" + path))
 				{
 					found = t.gameObject;
-					++count;
+					if (++count == n)
+						return found;
 				}
 			}
 		}
-		return count == 1 ? found : null;
+		return count == 1 && n == 0 ? found : null;
+	}
+
+	// A click outside the last shown modal popup lands on the ModalMask that Menu.CreateModalMask puts behind it.
+	static bool Masked(GameObject go)
+	{
+		for (int i = UIRoot.list.Count - 1; i >= 0; --i)
+		{
+			Transform mask = UIRoot.list[i].transform.Find("ModalMask");
+			if (mask != null && mask.gameObject.activeInHierarchy)
+				return !go.transform.IsChildOf(mask.parent);
+		}
+		return false;
 	}
 
 	static string Path(Transform t)
@@ -41,7 +59,7 @@ public static class Ui
 	public static bool Click(string path)
 	{
 		GameObject go = Find(path);
-		if (go == null)
+		if (go == null || Masked(go))
 			return false;
 		UICamera.current = UICamera.list.Count > 0 ? UICamera.list[0] : null;
 		UICamera.currentCamera = UICamera.current != null ? UICamera.current.cachedCamera : null;
@@ -78,11 +96,8 @@ public static class Ui
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
-		foreach (UIRoot root in UIRoot.list.ToArray())
-		{
-			if (root != null && root.gameObject.activeInHierarchy)
-				List(root.transform, sb);
-		}
+		foreach (GameObject root in Engine.RootObjects())
+			List(root.transform, sb);
 		return sb.ToString();
 	}
 

@@ -48,7 +48,7 @@ public class FrontEndTests : EngineTest
 		Assert.Equal((int)MENU.MAIN, Menus.cur);
 		Engine.RunFrames(30);
 		Assert.Equal((int)MENU.PROFILS, Menus.cur);
-		Game.Run("click Button_Back", "frames 30");
+		Game.Run("frames 15", "click Button_Back", "frames 30");
 		Assert.Equal((int)MENU.MAIN, Menus.cur);
 	}
 
@@ -99,7 +99,7 @@ public class FrontEndTests : EngineTest
 		Assert.Equal((int)MENU.MAIN, Menus.cur);
 		Assert.Equal("Alice", Profils.current.datas.name);
 		Menus.SwitchTo(MENU.PROFILS);
-		Game.Run("frames 25", "click Button_Profil_A/A", "frames 2");
+		Game.Run("frames 45", "click Button_Profil_A/A", "frames 2");
 		Assert.Contains("POPUP_YesNo(Clone)/Texte: label \"Delete this profile?\"", Game.Screen());
 		Game.Run("click Button_YES", "frames 2");
 		Assert.False(Directory.Exists(SlotDir));
@@ -123,6 +123,17 @@ public class FrontEndTests : EngineTest
 		Assert.Equal((int)MENU.PROFILS, Menus.cur);
 		Assert.Null(Profils.Get(0));
 		Assert.False(Directory.Exists(SlotDir));
+	}
+
+	[Fact]
+	public void J04_Profiles_ASlotClickedDuringTheCloudCheckIsRefused()
+	{
+		Game.Boot();
+		Game.Run("key Escape", "frames 20", "click Button_Start", "frames 20");
+		Assert.Contains("POPUP_Cancel(Clone)/Texte: label \"Looking for cloud saves...\"", Game.Screen());
+		Game.Run("click Button_Profil_A", "frames 25");
+		Assert.DoesNotContain("POPUP_", Game.Screen());
+		Assert.Null(Profils.Get(0));
 	}
 
 	[Fact]

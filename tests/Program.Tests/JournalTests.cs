@@ -138,6 +138,7 @@ public class JournalTests : EngineTest
 	{
 		Game.Boot();
 		ActionCheckInApp check = new ActionCheckInApp();
+		check.episode = ActionCheckInApp.Episode.episode_03;
 		check.resultActionFail = AC.ResultAction.Stop;
 		check.resultActionTrue = AC.ResultAction.Continue;
 		Assert.Equal(-1, check.End(new List<AC.Action> { check }));
@@ -147,7 +148,7 @@ public class JournalTests : EngineTest
 		Assert.True(Ui.Click("Button_Buy"));
 		Assert.False(bought);
 		typeof(GoogleIABManager).GetMethod("InventoryReceived", BindingFlags.Static | BindingFlags.NonPublic)
-			.Invoke(null, new object[] { new List<GooglePurchase> { new GooglePurchase { productId = "abc_episode01" } }, new List<GoogleSkuInfo>() });
+			.Invoke(null, new object[] { new List<GooglePurchase> { new GooglePurchase { productId = "abc_episode03" } }, new List<GoogleSkuInfo>() });
 		Assert.NotEqual(-1, check.End(new List<AC.Action> { check }));
 	}
 

@@ -110,8 +110,7 @@ public class MainMenuTests : EngineTest
 	public void J09_Options_ChangesAreSavedOnCloseAndKeptAfterRestart()
 	{
 		Game.ToMainMenu();
-		Game.Run("click Button_Options", "frames 3", "click Voice_FR", "click Toggle_Subtitles");
-		Click(Ui.Find("LangGrid").transform.GetChild(1).gameObject);
+		Game.Run("click Button_Options", "frames 3", "click Voice_FR", "click Toggle_Subtitles", "click LangGrid/Item_1#2");
 		Assert.Contains("Tab_Lang/Label: label \"Langue\"", Game.Screen());
 		Game.Run("click Tab_Volume", "frames 2");
 		Ui.Find("Slider_Music").GetComponent<UISlider>().value = 0.25f;
@@ -158,6 +157,30 @@ public class MainMenuTests : EngineTest
 		Game.Run("frames 30", "click Button_YES", "frames 400");
 		Assert.Equal(1280, Screen.width);
 		Assert.Equal("1280x720", ABCOptions.Get().abcOptions.screenResolution);
+	}
+
+	[Fact]
+	public void J09_VolumePage_PadRowsAreMusicSpeechAndSound()
+	{
+		Game.ToMainMenu();
+		Game.Run("click Button_Options", "frames 3", "click Tab_Controls", "frames 2", "click Button_Pad", "frames 2");
+		// The pad's left shoulder twice: from the controls page back to the volume page.
+		Engine.PressButton("ButtonTriggerLU");
+		Engine.RunFrames(5);
+		Engine.PressButton("ButtonTriggerLU");
+		Engine.RunFrames(5);
+		// Left once on the first row, twice on the second, three times on the third.
+		for (int row = 0; row < 3; ++row)
+		{
+			for (int push = 0; push <= row; ++push)
+				Game.Run("axis Horizontal -1", "axis Horizontal 0");
+			Game.Run("axis Vertical -1", "axis Vertical 0");
+		}
+		OptionsData options = ABCOptions.Get().optionsData;
+		Assert.Equal(0.9f, options.musicVolume, 3);
+		Assert.Equal(0.8f, options.speechVolume, 3);
+		Assert.Equal(0.7f, options.sfxVolume, 3);
+		Assert.Contains("PageVolume/Slider_Speech: slider 0.80", Game.Screen());
 	}
 
 	[Fact]
@@ -218,17 +241,18 @@ public class MainMenuTests : EngineTest
 	{
 		Game.ToMainMenu();
 		Profils.current.datas.UnlockAchievement(0);
-		Profils.current.datas.UnlockAchievement(2);
+		Profils.current.datas.UnlockAchievement(3);
 		Game.Run("click Button_Achievements", "frames 3");
 		Transform[] tiles = Ui.Find("Achievements/ScrollView/Grid").GetComponentsInChildren<Transform>().Where(t => t.name == "Item_1").ToArray();
 		Assert.Equal(Config<Achievements>.Instance.count, tiles.Length);
 		Assert.Equal("trophy_01", tiles[0].Find("Icone").GetComponent<UISprite>().spriteName);
 		Assert.Equal("trophy_unknown", tiles[1].Find("Icone").GetComponent<UISprite>().spriteName);
 		Assert.Equal("Ego bronze", tiles[0].Find("Label").GetComponent<UILabel>().text);
+		Assert.Equal("Farsight bronze", tiles[3].Find("Label").GetComponent<UILabel>().text);
 		// The gallery centres on the last one unlocked, which is then seen; the other stays marked new.
-		Assert.Contains("Label_Description: label \"Earn all the ego points\"", Game.Screen());
+		Assert.Contains("Label_Description: label \"Earn the first Farsight trophy\"", Game.Screen());
 		Assert.True(tiles[0].Find("New").gameObject.activeSelf);
-		Assert.False(tiles[2].Find("New").gameObject.activeSelf);
+		Assert.False(tiles[3].Find("New").gameObject.activeSelf);
 		Assert.Equal(new[] { 0 }, Profils.current.datas.achievements.list);
 
 		Click(tiles[1].gameObject);
@@ -282,7 +306,8 @@ public class MainMenuTests : EngineTest
 		// Items whose first step is done and last step is not: the letter (id 1) and the ring (id 0).
 		Assert.Equal(new[] { 1, 0 }, RuntimeInventory.instance.localItems.Select(i => i.id));
 		Assert.Equal(Profils.MODE.DEBUG, Profils.Instance.mode);
-		Game.Run("frames 150");
+		Game.Run("frames 150", "click Button_Objectives", "frames 10");
 		Assert.Equal("lon_sco_01_street_morning", SceneManager.GetActiveScene().name);
+		Assert.Contains("OBJECTIVE(Clone)/ScrollView/Grid/Objective/Label: label \"Question the witness\"", Game.Screen());
 	}
 }
