@@ -372,7 +372,7 @@ public class PuzzleHotspotSlideAnimation : PuzzleHotspot
 		if ((endNotch != -1 && nbNotches != 0) ||
 			endDistance != -1)
 		{
-			if ((animationState.speed < 0 &&
+			if (animationState.time == lastTime || (animationState.speed < 0 &&
 				 (animationState.time + animationState.speed * Time.deltaTime) <= lastTime) ||
 				(animationState.speed > 0 &&
 				 (animationState.time + animationState.speed * Time.deltaTime) >= lastTime))

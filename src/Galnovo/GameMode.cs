@@ -7,9 +7,9 @@ namespace Galnovo
 {
 	/*
 	 * The component that runs a level: GameManager makes it when the level has loaded, runs Load (its
-	 * menus and states), then StartScene, then enables it. It owns a stack of states: Change replaces
-	 * the stack, Push covers the current state (which exits), Pop returns to the one below (which enters
-	 * again). Init gets the transition's parameters before the switch; a state refusing them stops it.
+	 * menus and states), then StartScene, then enables it. It owns a stack of states: Change and Push put
+	 * the new state over the current one (which exits), Pop returns to the one below (which enters again).
+	 * Init gets the transition's parameters before the switch; a state refusing them stops it.
 	 */
 	public class GameMode : MonoBehaviour
 	{
@@ -134,11 +134,7 @@ namespace Galnovo
 			if (action == StateAction.Pop)
 				m_stack.RemoveAt(m_stack.Count - 1);
 			else
-			{
-				if (action == StateAction.Change)
-					m_stack.Clear();
 				m_stack.Add(to);
-			}
 			if (to != null)
 			{
 				to.enabled = true;

@@ -70,6 +70,30 @@ public class BrainPuzzleTests : EngineTest
 		Assert.False(state.HasBackActions);
 	}
 
+	// J37: the puzzle entered from the level (a Change from navigation) is left through the HUD's close and YES (a Pop):
+	// the player is back in navigation and walks again (the mode had no state left before GameMode's Change kept the
+	// one it left).
+	[Fact]
+	public void J37_Puzzle_LeftThroughTheHudBackToNavigation()
+	{
+		EnterPuzzle();
+		Assert.True(KickStarter.stateHandler.movementIsOff);
+		Game.Run("click MAIN_HUD(Clone)/Button_Close", "frames 2", "click PROMPT(Clone)/Button_YES");
+		WaitState<NavigationState>();
+		Assert.False(KickStarter.stateHandler.movementIsOff);
+	}
+
+	// J37: the slider solved to its end notch, then to the notch it is on: each solve ends and the list goes on (the
+	// slider stopped at its target before CheckEnd saw it there).
+	[Fact]
+	public void J37_Puzzle_SliderSolvedToAnEndThenToItsNotch()
+	{
+		Animation slider = EnterPuzzle().CurrentPuzzle.GetComponentInChildren<Animation>();
+		System.Func<ActionSolvePuzzle> toNotch0 = () => Act<ActionSolvePuzzle>(a => { a.puzzleType = ActionSolvePuzzle.PuzzleType.Slide; a.constantID = 7002; a.endNotch = 0; });
+		RunSceneList(toNotch0(), toNotch0());
+		Assert.Equal(0f, slider["box_slide"].time);
+	}
+
 	static BrainClue Clue(string key)
 	{
 		return Config<BrainClues>.Instance.clues.Find(c => c.Title.key == key);

@@ -72,7 +72,7 @@ public class InGameTests : EngineTest
 		Engine.RunFrames(40);
 		mode.PrepareStateTransition(Galnovo.GameMode.StateAction.Pop);
 		Engine.RunFrames(40);
-		Assert.Null(mode.CurrentState);
+		Assert.Same(navigation, mode.CurrentState);
 	}
 
 	[Fact]
