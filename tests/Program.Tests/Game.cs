@@ -37,7 +37,6 @@ public static class Game
 		typeof(MenuMain).GetField("firstMenuDisplay", c_static).SetValue(null, true);
 		typeof(PopupEvent).GetField("m_param", c_static).SetValue(null, null);
 		PopupEvent.isActive = PopupEvent.isPaused = false;
-		typeof(AC.AdvGame).GetField("s_references", c_static).SetValue(null, null);
 	}
 
 	public static void Boot()
