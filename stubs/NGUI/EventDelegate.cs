@@ -61,9 +61,17 @@ public class EventDelegate
 			return false;
 		MethodInfo mi = Find(target.GetType());
 		// A view names the target by its object: then it is the component of that object that has the method.
-		foreach (MonoBehaviour other in target.GetComponents<MonoBehaviour>())
-			if (mi == null && (mi = Find(other.GetType())) != null)
-				target = other;
+		if (mi == null)
+		{
+			foreach (MonoBehaviour other in target.GetComponents<MonoBehaviour>())
+			{
+				if ((mi = Find(other.GetType())) != null)
+				{
+					target = other;
+					break;
+				}
+			}
+		}
 		if (mi == null)
 		{
 			Debug.LogError("EventDelegate: " + target.GetType() + " has no method " + methodName);

@@ -185,10 +185,11 @@ namespace UnityEngine
 			foreach (JObject c in json["components"] ?? new JArray())
 			{
 				// "component" names it where the component has a field of its own called "type".
-				Type type = FindType((string)(c["component"] ?? c["type"]));
+				string name = (string)(c["component"] ?? c["type"]);
+				Type type = FindType(name);
 				if (type == null || !typeof(Component).IsAssignableFrom(type))
 				{
-					Debug.LogError("Unknown component " + (c["component"] ?? c["type"]) + " on " + go.name);
+					Debug.LogError("Unknown component " + name + " on " + go.name);
 					continue;
 				}
 				members.Add(new KeyValuePair<object, JObject>(type == typeof(Transform) ? go.transform : go.AddComponent(type), c));
