@@ -44,6 +44,10 @@ public static class Program
 			Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
 			Engine.RunFrames(1);
 			break;
+		case "button":
+			Engine.PressButton(rest);
+			Engine.RunFrames(1);
+			break;
 		case "axis":
 			string[] axis = rest.Split(' ');
 			Engine.SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));

@@ -163,9 +163,12 @@ public class InGameTests : EngineTest
 		UILabel toast = Singleton<Galnovo.UIManager>.Instance.GetMenu<PopupEvent>(UIGameDesc.Menu.EVENT.Val()).transform.Find("Description").GetComponent<UILabel>();
 		Datas.egoPointsToNotify = 5;
 		Datas.ObjectivesToNotify.Add("obj_02");
+		Datas.achievementsToNotify.Add((int)ACHIEVEMENT.EGO_BRONZE);
 		RunUntil(() => (PopupEvent.param as string) == "obj_02");
 		Assert.Equal("New objective", toast.text);
 		Assert.Equal(5, Datas.egoPointsToNotify);
+		RunUntil(() => PopupEvent.evt == GAME_EVENT.NEW_TROPHY);
+		Assert.Equal("Trophy unlocked: Ego bronze", toast.text);
 		RunUntil(() => PopupEvent.evt == GAME_EVENT.EGO_CHANGED);
 		Assert.Equal("+5 ego", toast.text);
 		Assert.Equal(0, Datas.egoPointsToNotify);
