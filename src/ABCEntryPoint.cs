@@ -273,7 +273,7 @@ public class ABCEntryPoint : EntryPoint
 			text += "Current scene : " + level + "\n";
 			int memUsedForTextures = 0;
 			uint memUsed = 0;
-			text += "Memory used : " + memUsedForTextures + ", " + memUsed + "\n";
+			int memLinePos = text.Length;
 
 			text += "Textures\n";
 			var textures = Resources.FindObjectsOfTypeAll(typeof(Texture));
@@ -281,8 +281,11 @@ public class ABCEntryPoint : EntryPoint
 			foreach(Texture tex in textures)
 			{
 				int mem = CalculateTextureSizeBytes(tex);
+				memUsedForTextures += mem;
 				text += "" + tex.name + ";" + tex.GetInstanceID() + ";" + tex.hideFlags + ";" + mem + "\n";
 			}
+
+			text = text.Insert(memLinePos, "Memory used : " + memUsedForTextures + ", " + memUsed + "\n");
 
 			text += "Mesh\n";
 			var meshes = Resources.FindObjectsOfTypeAll(typeof(Mesh));
