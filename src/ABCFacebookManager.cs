@@ -260,23 +260,25 @@ public class ABCFacebookManager : Galnovo.SingletonMonoBehaviour<ABCFacebookMana
 		{
 			Debug.Log("Facebook Login: Success - " + result.RawResult);
 
-			if (lastRequest == FBActivity.ShareApp)
+			FBActivity request = lastRequest;
+			lastRequest = FBActivity.None;
+
+			if (request == FBActivity.ShareApp)
 			{
 				Share();
 			}
-			else if (lastRequest == FBActivity.ShareEnd)
+			else if (request == FBActivity.ShareEnd)
 			{
 				ShareEndGame();
 			}
-			else if (lastRequest == FBActivity.ShareTrophy)
+			else if (request == FBActivity.ShareTrophy)
 			{
 				ShareTrophy(ach_title, ach_desc);
 			}
-			else if (lastRequest == FBActivity.Like)
+			else if (request == FBActivity.Like)
 			{
 				Like();
 			}
-			lastRequest = FBActivity.None;
 
 			if(m_loginDelegate != null)
 			{
