@@ -79,6 +79,12 @@ public class ABC_InGame_GameMode : ABC_GameMode
     {
         base.Dispose();
 
+        QuestLog LogInstance = Config<QuestLog>.Instance;
+        if (LogInstance != null && LogInstance.quests != null)
+        {
+            LogInstance.quests.RemoveListener(OnQuestStateChanged);
+        }
+
         Singleton<Galnovo.UIManager>.DestroyInstance();
     }
 	
@@ -145,7 +151,9 @@ public class ABC_InGame_GameMode : ABC_GameMode
         // hack
         if ( mSaveCallback != null )
         {
-            mSaveCallback();
+            SaveCallback callback = mSaveCallback;
+            mSaveCallback = null;
+            callback();
         }
     }
 	#endregion
