@@ -52,6 +52,7 @@ public class ActionCharAnimWeight : Action
 		}
 
 		initialTime = Time.realtimeSinceStartup;
+		firstTime = true;
 	}
 
     /**
@@ -67,14 +68,15 @@ public class ActionCharAnimWeight : Action
         if (animChar)
         {
             Animator animator = animChar.animator;
-            if (firstTime)
-            {
-                initialValue = animator.GetLayerWeight((int)layer);
-                firstTime = false;
-            }
 
             if (animator)
             {
+                if (firstTime)
+                {
+                    initialValue = animator.GetLayerWeight((int)layer);
+                    firstTime = false;
+                }
+
                 currentTime = Time.realtimeSinceStartup - initialTime;
                 float newValue = Mathf.Lerp(initialValue, value, (currentTime / time));
                 animator.SetLayerWeight((int)layer, newValue);
