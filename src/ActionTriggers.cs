@@ -316,8 +316,13 @@ public static class ActionListUtility
 	/// <summary> Retrieve all the action list that an AC_Trigger could reference </summary>
 	public static void RetrieveActionsLists(AC.AC_Trigger trigger, ref List<AC.ActionListAsset> assets, ref List<List<AC.Action>> result)
 	{
+		if (assets == null)			assets = new List<AC.ActionListAsset>();
 		if (trigger.actions != null)		GetActionLists(trigger.actions, ref assets, ref result);
-		if (trigger.assetFile != null)		assets.Add(trigger.assetFile);
+		if (trigger.assetFile != null)
+		{
+			assets.Add(trigger.assetFile);
+			GetActionLists(trigger.assetFile.actions, ref assets, ref result);
+		}
 	}
 
 	/// <summary> Retrieve all the action list that an AC.Button could reference </summary>
