@@ -61,6 +61,7 @@ public class AutoHelpCloseUp : AutoHelp
 			}
 			
 			// No solution here, go to the next one
+			ResignSelf(true);
 		}
 	}
 	
