@@ -73,7 +73,7 @@ public class BrainAutoHelp : AutoHelp
 				}
 				releaseAutoHelp = true;
 
-				if(brainUI.IsBrainStuck() == false)
+				if(brainUI != null && brainUI.IsBrainStuck() == false)
 					ResignSelf(true);
 
 				break;
@@ -94,7 +94,7 @@ public class BrainAutoHelp : AutoHelp
 		{
 			BrainMainUI brainUI = Galnovo.Singleton<Galnovo.UIManager>.Instance.GetMenu<BrainMainUI>(UIGameDesc.Menu.BRAIN_MAIN.Val());
 			
-			if(brainUI.IsBrainStuck() == false)
+			if(brainUI != null && brainUI.IsBrainStuck() == false)
 			{
 				ResignSelf(true);
 				releaseAutoHelp = false;
