@@ -33,7 +33,7 @@ public class BrainClues : Config<BrainClues>
 								return true;
 							}
 						}
-						return false;
+						break;
 					}
 				}
 			}
