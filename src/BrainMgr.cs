@@ -426,7 +426,7 @@ public class BrainMgr : Singleton<BrainMgr>
 			long next = stream.Position + contentSize;
 
 			// FIND & LOAD
-			for (int j = 0; j < questionsList.Length; ++j)
+			for (int j = 0; contentSize > 0 && j < questionsList.Length; ++j)
 			{
 				if (questionsList[j].GetMainTitle().key == qname)
 				{
