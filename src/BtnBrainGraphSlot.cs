@@ -58,6 +58,7 @@ public class BtnBrainGraphSlot : BtnElement, UITexturePatternKeys
 	private bool m_reference = false;
 	private BtnBrainClue m_child = null;
 	private EventDelegate m_tweenDeduction = null;
+	private bool m_handheldResized = false;
 
 	#endregion
 
@@ -234,7 +235,7 @@ public class BtnBrainGraphSlot : BtnElement, UITexturePatternKeys
 		if (IsDeductionSlot && m_deductionPrefab != null && m_deductionItem == null)
 		{
 			m_deductionItem = NGUITools.AddChild(gameObject, m_deductionPrefab).GetComponent<BrainDeductionItem>();
-			m_deductionItem.transform.localPosition = transform.position;
+			m_deductionItem.transform.localPosition = Vector3.zero;
 		}
 		else if (IsClueSlot && m_deductionItem != null)
 		{
@@ -245,13 +246,14 @@ public class BtnBrainGraphSlot : BtnElement, UITexturePatternKeys
 		UpdateState();
 		UpdateLinks();
 		ResetTweenAnimation();
-		if (QASettings.platformType == PLATFORM_TYPE.HANDHELD)
+		if (QASettings.platformType == PLATFORM_TYPE.HANDHELD && !m_handheldResized)
 		{
 			var spritelist = gameObject.transform.GetComponentsInChildren<UISprite>();
 			foreach(UISprite ussprite in spritelist)
 			{
 				ussprite.width = 70*ussprite.width/100; //avoiding Int/Float conversion
 			}
+			m_handheldResized = true;
 		}
 	}
 
@@ -364,7 +366,7 @@ public class BtnBrainGraphSlot : BtnElement, UITexturePatternKeys
 
 	public void OnHoverOver(BtnBrainClue btnClue)
 	{
-		if (CanAcceptClue(btnClue))
+		if (CanAcceptClue(btnClue) && m_tweener != null)
 		{
 			m_tweener.Play(true);
 		}
@@ -372,7 +374,7 @@ public class BtnBrainGraphSlot : BtnElement, UITexturePatternKeys
 
 	public void OnHoverOut(BtnBrainClue btnClue)
 	{
-		if (CanAcceptClue(btnClue))
+		if (CanAcceptClue(btnClue) && m_tweener != null)
 		{
 			m_tweener.Play(false);
 		}
@@ -394,7 +396,10 @@ public class BtnBrainGraphSlot : BtnElement, UITexturePatternKeys
 		{
 			if (IsDeductionSlot)
 			{
-				EventDelegate.Remove(m_tweener.onFinished, m_tweenDeduction);
+				if (m_tweener != null)
+				{
+					EventDelegate.Remove(m_tweener.onFinished, m_tweenDeduction);
+				}
 				m_tweenDeduction = null;
 
 				if (value && m_tweener != null)
@@ -404,7 +409,10 @@ public class BtnBrainGraphSlot : BtnElement, UITexturePatternKeys
 				}
 				else
 				{
-					NGUITools.SetActive(m_deductionItem.Item, value);
+					if (m_deductionItem != null)
+					{
+						NGUITools.SetActive(m_deductionItem.Item, value);
+					}
 				}
 			}
 		}
@@ -414,7 +422,7 @@ public class BtnBrainGraphSlot : BtnElement, UITexturePatternKeys
 	{
 		if (IsDeductionSlot)
 		{
-			if (m_tweenDeduction != null)
+			if (m_tweenDeduction != null && m_deductionItem != null)
 			{
 				NGUITools.SetActive(m_deductionItem.Item, true);
 			}
@@ -497,7 +505,7 @@ public class BtnBrainGraphSlot : BtnElement, UITexturePatternKeys
 			to -= normal * (0.125f  * m_links.m_target.ContentWidth);
             
 			dir = to - from;
-			link.transform.localPosition = transform.position + 0.5f * (dir);
+			link.transform.localPosition = 0.5f * (dir);
 			link.SetDimensions(Mathf.CeilToInt(dir.magnitude), Mathf.CeilToInt(link.localSize.y));
 			link.transform.rotation = Quaternion.LookRotation(Vector3.forward, Vector3.Cross(Vector3.forward, dir));
 		}
