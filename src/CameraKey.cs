@@ -74,7 +74,13 @@ public class CameraKey : MonoBehaviour {
         }
         else
         {
-            cameraIndex = allCams.Length - 1;
+            int maxIndex = -1;
+            for (int i = 0; i < allCams.Length; i++)
+            {
+                if (allCams[i] != this)
+                    maxIndex = Mathf.Max(maxIndex, allCams[i].cameraIndex);
+            }
+            cameraIndex = maxIndex + 1;
         }
     }
 	
