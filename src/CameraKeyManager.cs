@@ -233,8 +233,8 @@ public class CameraKeyManager : MonoBehaviour
 			cumulFOV += curCam.GetCameraFOV() * weight;
 			if(i > 0)
 			{
-                calculatedQuaternion = Quaternion.Lerp(calculatedQuaternion, curCam.GetCameraRotation(), weight);
                  cumulWeights += camWeights[i];
+                calculatedQuaternion = Quaternion.Lerp(calculatedQuaternion, curCam.GetCameraRotation(), camWeights[i] / cumulWeights);
 			}			
 		}
         destRot = calculatedQuaternion;
@@ -331,7 +331,7 @@ public class CameraKeyManager : MonoBehaviour
 	{
 		
 		float speed = maximumFocalSpeed * Time.deltaTime;
-		float distance = (fov - targetCamera.fieldOfView);
+		float distance = Mathf.Abs(fov - targetCamera.fieldOfView);
 		if(distance > speed)
 		{
 			float mod = speed/distance;
