@@ -220,7 +220,7 @@ public static class CameraUtils
         dstCam.depth = srcCam.depth;
         dstCam.useOcclusionCulling = srcCam.useOcclusionCulling;
 
-        srcCam.tag = null;
+        srcCam.gameObject.tag = "Untagged";
         srcCam.enabled = false;
 
         dstCam.gameObject.tag = "MainCamera";
