@@ -71,6 +71,15 @@ public class CharactersConfig : Config<CharactersConfig>
         {
             output.Add(this[(CHARACTER)n]);
         }
+        // keep entries not matched by enum index in the remaining slots
+        foreach (CharacterDesc desc in m_list)
+        {
+            if (!output.Contains(desc))
+            {
+                int slot = output.IndexOf(null);
+                if (slot >= 0) { output[slot] = desc; } else { output.Add(desc); }
+            }
+        }
         // replace list
         m_list = output;
     }
@@ -86,7 +95,7 @@ public class CharactersConfig : Config<CharactersConfig>
         }
         if (m_list != null)
         {
-            m_list.Capacity = nb_chars;
+            m_list.Capacity = Mathf.Max(nb_chars, m_list.Count);
 
             // loop through enum
             for (int i = nb_list; i < nb_chars; ++i)
