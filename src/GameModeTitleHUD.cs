@@ -53,8 +53,9 @@ public class GameModeTitleHUD : GameUI
 		
 		if (mEndDelegate != null)
 		{
-			mEndDelegate();
+			AnimCallback callback = mEndDelegate;
 			mEndDelegate = null;
+			callback();
 		}
 	}
 }
