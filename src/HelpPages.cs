@@ -82,7 +82,7 @@ public class HelpPages : Config<HelpPages>
             }
 
             m_tutoEventToNotify.Add(ident);
-            m_tutoEventToNotifyDelegate.Add(onTutoClosed);
+            m_tutoEventToNotifyDelegate.Add(null);
         }
         if (onTutoClosed != null) onTutoClosed.Invoke();
         return false;
