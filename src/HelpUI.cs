@@ -277,17 +277,17 @@ public class HelpUI : GameUI
 			}
 		}
 		
-		bool wantsToClose = Input.GetButton("Submit") || Input.GetButton("Cancel") || ((QASettings.platformType == PLATFORM_TYPE.COMPUTER) && Input.GetMouseButtonUp ( 1 )) || (InputMatching.GetButtonUp(InputMatching.InputKey.ButtonRight ) && !alreadyBack);
+		bool wantsToClose = Input.GetButtonDown("Submit") || Input.GetButtonDown("Cancel") || ((QASettings.platformType == PLATFORM_TYPE.COMPUTER) && Input.GetMouseButtonUp ( 1 )) || (InputMatching.GetButtonUp(InputMatching.InputKey.ButtonRight ) && !alreadyBack);
 		if(wantsToClose)
 		{
 			CloseMe();
 		}
 
-		if( Input.GetAxis( "Mouse ScrollWheel" ) < 0 )
+		if( mConfig == Config.HELP && Input.GetAxis( "Mouse ScrollWheel" ) < 0 )
 		{
 			this.OnButtonNxt();
 		}
-		else if( Input.GetAxis( "Mouse ScrollWheel" ) > 0 )
+		else if( mConfig == Config.HELP && Input.GetAxis( "Mouse ScrollWheel" ) > 0 )
 		{
 			this.OnButtonPrv();
 		}
