@@ -90,7 +90,7 @@ namespace Ini
 					Debug.Log("File " + sPath + " does not exist");
 					return;
 				}
-				StreamReader streamReader = new StreamReader(File.Open(sPath, FileMode.Open));
+				StreamReader streamReader = new StreamReader(File.Open(sPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
 				if (streamReader != null)
 				{
 					string text = null;
