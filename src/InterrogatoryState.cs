@@ -123,6 +123,7 @@ public class InterrogatoryState : ObservationState {
 			if (lerp_cutTime > lerp_length) { // Lerp finished
 				lerp_active = false;
 				currentCut = lerp_cutEnd;
+				SetCameraAt(lerp_cutEnd);
 			}
 			else {		// Lerp
 				float cosLerp = CosLerp(0, 1, lerp_cutTime / lerp_length);
@@ -152,16 +153,16 @@ public class InterrogatoryState : ObservationState {
 		}
 
 		cam = KickStarter.mainCamera.attachedCamera;
-		camTransform = cam.transform;
-		CamOriginPos = camTransform.position;
-		CamOriginRot = camTransform.rotation;
-		CamOriginFov = cam._camera.fieldOfView;
 
 		if (cam == null)
 		{
 			Log.Error("Cannot start interrogatory, Camera component missing");
 			return;
 		}
+		camTransform = cam.transform;
+		CamOriginPos = camTransform.position;
+		CamOriginRot = camTransform.rotation;
+		CamOriginFov = cam._camera.fieldOfView;
 		if (interrogatory.textSpawner == null)
 		{
 			Log.Info("No TextSpawner defined, cannot spawn emotions");
@@ -186,7 +187,8 @@ public class InterrogatoryState : ObservationState {
 		if ( readyToActivate )
 		{
 			Prepare();
-			GameObject so = (GameObject)Instantiate( LoadFreezeChecker.ResourcesLoad("MUS/Interro_MFX/InterrogatorySounds") );
+			var soRes = LoadFreezeChecker.ResourcesLoad("MUS/Interro_MFX/InterrogatorySounds");
+			GameObject so = soRes != null ? (GameObject)Instantiate( soRes ) : null;
 			if(so != null)
 			{
 				interrogatorySounds = so.GetComponent<InterrogatorySounds>();
@@ -212,10 +214,13 @@ public class InterrogatoryState : ObservationState {
 		isActive = false;
 		readyToActivate = false;
 
-		cam.transform.position = CamOriginPos;
-		cam.transform.rotation = CamOriginRot;
+		if (cam != null)
+		{
+			cam.transform.position = CamOriginPos;
+			cam.transform.rotation = CamOriginRot;
 
-		cam._camera.fieldOfView = CamOriginFov;
+			cam._camera.fieldOfView = CamOriginFov;
+		}
 
 		if (StateHandler.instance && PlayerInput.instance && StateHandler.PadInput)
 		{
@@ -291,7 +296,7 @@ public class InterrogatoryState : ObservationState {
 			}
 			else
 			{
-				lerp_start = lerp_start + (lerp_cutTime / lerp_length) * (lerp_end - lerp_start);
+				lerp_start = lerp_start + CosLerp(0, 1, lerp_cutTime / lerp_length) * (lerp_end - lerp_start);
 				lerp_cutTime = 0;
 			}
 			lerp_end = lerp_cutEnd / (interrogatory.totalCuts - 1f);
@@ -338,12 +343,12 @@ public class InterrogatoryState : ObservationState {
 		{
 			dofHandlerSc.AddDofComponent( true );
 			dofHandlerSc.EnableDOFAndHandler();
-			depthOfFieldHandlerTmp.SetDofMode(3);
+			dofHandlerSc.SetDofMode(3);
 		}
 		else if( !Add && dofHandlerSc != null && dofHandlerSc.enabled)
 		{
 			dofHandlerSc.DisableDOFAndHandler();
-			depthOfFieldHandlerTmp.desactivation = true;
+			dofHandlerSc.desactivation = true;
 		}
 	}
 
