@@ -309,7 +309,7 @@ public class MainHUD : GameUI
                         {
                             if (currentPadRightButtonActivated != -1)
                                 UICamera.Notify(rightPanelButtons[currentPadRightButtonActivated].gameObject, "OnClick", true);
-                            else if (currentPadLeftButtonActivated != -1 && currentPadLeftButtonActivated != mDraggedSlot)
+                            else if (currentPadLeftButtonActivated != -1 && currentPadLeftButtonActivated < mLocalInventory.localItems.Count && currentPadLeftButtonActivated != mDraggedSlot)
                             {
                                 var puzzle = Singleton<GameManager>.Instance.GameMode.CurrentState as PuzzleState;
                                 if (puzzle != null && puzzle.CurrentPuzzle != null && puzzle.CurrentPuzzle.type != Puzzle.Type.Inventory || puzzle == null)
@@ -321,7 +321,7 @@ public class MainHUD : GameUI
                         }
                         else if (InputMatching.GetButtonUp(InputMatching.InputKey.ButtonUp))
                         {
-                            if (currentPadLeftButtonActivated != -1)
+                            if (currentPadLeftButtonActivated != -1 && currentPadLeftButtonActivated < mLocalInventory.localItems.Count)
                                 UICamera.Notify(inventoryButtons[currentPadLeftButtonActivated].gameObject, "OnClick", true);
                         }
 
@@ -1091,7 +1091,7 @@ public class MainHUD : GameUI
 			ToggleInventory(true);
 			if (mLocalInventory.localItems.Count > 0)
 			{
-				currentPadLeftButtonActivated = -1;
+				currentPadLeftButtonActivated = 0;
 				ManageActivationPanelPad(false, true);
 			}
 		}
