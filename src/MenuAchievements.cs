@@ -32,7 +32,7 @@ public class MenuAchievements : MenuBehaviour
 		{
 			springPanel = m_scrollView.GetComponent<SpringPanel>();
 		}
-		if (AC.StateHandler.PadInput && !springPanel.enabled && navigationInputH != null)
+		if (AC.StateHandler.PadInput && (springPanel == null || !springPanel.enabled) && navigationInputH != null)
 		{
 			navigationInputH.Update();
 			selectedHButton = navigationInputH.GetSelectedButton();
@@ -312,7 +312,7 @@ public class MenuAchievements : MenuBehaviour
     {
         for (int i = 0; i < 3; i++)
         {
-            if (Profils.current.datas.IsUnseenReconstitution(i))
+            if (Profils.current != null && Profils.current.datas.IsUnseenReconstitution(i))
                 return true;
         }
 
