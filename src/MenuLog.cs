@@ -70,6 +70,7 @@ public class MenuLog : MenuBehaviour
 	{
 		navigationInputH = new NavigationInput ();
 		navigationInputV = new NavigationInput ();
+		UpdateHNavigationInputs (-1);
 	}
 
 	public void OnShowTimeline ()
