@@ -536,6 +536,7 @@ public class MenuMain : MenuBehaviour
         mobileRate.SetAppleId(ApiIdentifiers.rateNowID);
         mobileRate.SetAndroidAppUrl(ApiIdentifiers.rateNowID);
         mobileRate.Start();
+        mobileRate.OnComplete -= OnRateComplete;
         mobileRate.OnComplete += OnRateComplete;
     }
 
