@@ -184,10 +184,10 @@ namespace MenuMode
 		public
 		void				Show(bool show)
 		{
-			if(m_instance == null) {
+			if(m_instance == null && !show) {
 				return;
 			}
-			if(m_instance.activeSelf == show) {
+			if(m_instance != null && m_instance.activeSelf == show) {
 				return;
 			}
 			if(show) {
