@@ -43,6 +43,7 @@ public class MenuOptions : MenuBehaviour
 	private UILabel m_title;
 	
 	private bool bResolutionAccepted;
+	private IEnumerator m_resolutionTimer;
 	
 	private UILabel m_musicLabel;
 	private UILabel m_voiceLabel;
@@ -699,7 +700,10 @@ public class MenuOptions : MenuBehaviour
 		int previousSelectedV = selectedVButton;
 		selectedVButton = navigationInputV.GetSelectedButton();
 
-		UpdateNavigationInputControlsStandalone(previousSelectedV);
+		if (QASettings.platformType == PLATFORM_TYPE.CONSOLE)
+			UpdateNavigationInputControlsConsole(previousSelectedV);
+		else
+			UpdateNavigationInputControlsStandalone(previousSelectedV);
 		
 		UILabel label = button.GetComponent<UILabel>();
 		
@@ -1668,7 +1672,8 @@ public class MenuOptions : MenuBehaviour
 		bResolutionAccepted = false;
 		
 		SetResolution(screenResolution);
-		StartCoroutine(ResolutionTimerCheck());
+		m_resolutionTimer = ResolutionTimerCheck();
+		StartCoroutine(m_resolutionTimer);
 	}
 	//==========================================
 	// SET RESOLUTION
@@ -1730,7 +1735,8 @@ public class MenuOptions : MenuBehaviour
     {
         MenuMode.Menus.ShowPopup(MenuMode.POPUP.YES_NO, false);
         bResolutionAccepted = true;
-        StopCoroutine(ResolutionTimerCheck());
+        if (m_resolutionTimer != null)
+            StopCoroutine(m_resolutionTimer);
 
         if (button == PopupYesNo.BUTTON.CANCEL)
         {
@@ -2003,11 +2009,16 @@ public class MenuOptions : MenuBehaviour
 	private void NextTab()
 	{
 		int count = Enum.GetValues(typeof(EOptionPages)).Length;
+		int next = (int)currentPage + 1;
+		if (QASettings.platformType == PLATFORM_TYPE.CONSOLE && next == (int)EOptionPages.PageVideo)
+			next++;
+		else if (QASettings.platformType == PLATFORM_TYPE.HANDHELD && next == (int)EOptionPages.PageControls)
+			next = count;
 
-		if ((int)currentPage < count-1)
+		if (next < count)
 		{
 			navigationInputV.DisableButtonHighlight();
-			currentPage = (EOptionPages)(currentPage + 1);
+			currentPage = (EOptionPages)next;
 			
 			SetVisibleTab();
 		}
@@ -2017,10 +2028,14 @@ public class MenuOptions : MenuBehaviour
 	//==========================================
 	private void PreviousTab()
 	{
-		if ((int)currentPage > 0)
+		int prev = (int)currentPage - 1;
+		if (QASettings.platformType == PLATFORM_TYPE.CONSOLE && prev == (int)EOptionPages.PageVideo)
+			prev--;
+
+		if (prev >= 0)
 		{
 			navigationInputV.DisableButtonHighlight();
-			currentPage = (EOptionPages)(currentPage - 1);
+			currentPage = (EOptionPages)prev;
 			
 			SetVisibleTab();
 		}
