@@ -213,6 +213,7 @@ public class MenuProfils : MenuBehaviour
         if (Application.isEditor == false && Config<GameConfiguration>.Instance.autoPlayMode && autoPlayLaunched == false)
         {
             this.autoPlayLaunched = true;
+            StartCoroutine(AutoPlayLaunch());
         }
 #pragma warning restore 0162
     }
@@ -251,6 +252,7 @@ public class MenuProfils : MenuBehaviour
             if (needCancel)
             {
                 Debug.Log("[Cloud] CheckAndRestoreFromCloudDone canceled");
+                inputEnable = true;
                 return;
             }
 
