@@ -280,6 +280,9 @@ public class MenuReconstitutions : MenuBehaviour
 
     private bool IsNewReconstitutionUnlocked()
     {
+        if (Profils.current == null)
+            return false;
+
         for(int i = 0; i < 3; ++i)
         {
             if(Profils.current.datas.IsUnseenReconstitution(i))
