@@ -48,7 +48,7 @@ public class MenuStart : MenuBehaviour
                 OnButtonStart();
             }
         }
-        else if (Input.GetMouseButton(0))
+        else if (Input.GetMouseButtonUp(0))
         {
             OnButtonStart();
         }
