@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class MonoBehaviourSingleton<T> : MonoBehaviour where T : MonoBehaviour {
 	static T m_instance;
+	static bool m_ownsHost;
 	// PUBLIC INTERFACE =========================================
 	public static T instance {
 		get { return m_instance; }
@@ -11,6 +12,7 @@ public class MonoBehaviourSingleton<T> : MonoBehaviour where T : MonoBehaviour {
 	public static T CreateInstance() {
 		if (m_instance == null) {
 			m_instance = new GameObject(typeof(T).Name, new System.Type[] { typeof(T) }).GetComponent<T>();
+			m_ownsHost = m_instance != null;
 		}
 		if (m_instance != null) {
 			DontDestroyOnLoad(m_instance);
@@ -28,8 +30,13 @@ public class MonoBehaviourSingleton<T> : MonoBehaviour where T : MonoBehaviour {
 	}
 	public static void DeleteInstance() {
 		if (m_instance != null) {
-			Destroy(m_instance);
+			if (m_ownsHost) {
+				Destroy(m_instance.gameObject);
+			} else {
+				Destroy(m_instance);
+			}
 		}
+		m_ownsHost = false;
 	}
 
 	/// MonoBehaviour ------------------------------------------------
@@ -41,6 +48,7 @@ public class MonoBehaviourSingleton<T> : MonoBehaviour where T : MonoBehaviour {
 	protected virtual void OnDestroy() {
 		if (m_instance == this) {
 			m_instance = null;
+			m_ownsHost = false;
 		}
 	}
 }
