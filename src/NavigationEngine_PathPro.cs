@@ -50,12 +50,12 @@ public class NavigationEngine_PathPro : NavigationEngine
             return Vector3.zero;
         Debug.DrawLine(hitpoint, hitpoint + Vector3.up * 4, Color.blue, 2.0f);
         hitpoint.y = yBottomBound;
-        hitpoint = inverseMeshRotation * hitpoint;
+        hitpoint = raycastHelper.transform.InverseTransformPoint(hitpoint);
         Debug.DrawLine(hitpoint + new Vector3(0.1f, 0, 0), hitpoint + new Vector3(0.1f, 0, 0) + Vector3.up * 4, Color.green, 2.0f);
 
         int foundIndex = meshKDTree.FindNearest(hitpoint);
 
-        Vector3 foundPoint = meshRotation * helperVertices[foundIndex];
+        Vector3 foundPoint = raycastHelper.transform.TransformPoint(helperVertices[foundIndex]);
         Debug.DrawLine(foundPoint, foundPoint + Vector3.up * 4, Color.yellow, 2.0f);
 
         return foundPoint;
