@@ -42,7 +42,11 @@ public static class BoundsUtils
 		Bounds tmpBounds = new Bounds();
 		for (int i = 0; i < vertexCount; ++i)
 		{
-			Extend(ref tmpBounds, matrix.MultiplyPoint(mesh.vertices[i]));
+			Vector3 p = matrix.MultiplyPoint(mesh.vertices[i]);
+			if (i == 0)
+				tmpBounds = new Bounds(p, Vector3.zero);
+			else
+				tmpBounds.Encapsulate(p);
 		}
 
         Extend(ref bounds, tmpBounds);
@@ -137,7 +141,7 @@ public class ObjectIsland : MonoBehaviour
 		if (obj == null)
 			return false;
 
-        Vector3 dv = m_bounds.center - obj.transform.position;
+        Vector3 dv = m_bounds.center - objBounds.center;
         Vector3 sz = (m_bounds.size + objBounds.size) * 0.5f + Vector3.one * distThreshod;
         if (Mathf.Abs(dv.x) > sz.x)
             return false;
