@@ -47,6 +47,6 @@ public class ObservationParameter : StateParameter
 		GameMode l_pGM = Singleton<GameManager>.Instance.GameMode;
 		ObservationState l_pOState = l_pGM.CurrentState as ObservationState;
 
-		return l_pOState.ObjectToOberserve == linkedController;
+		return l_pOState != null && l_pOState.ObjectToOberserve == linkedController;
 	}
 }
