@@ -731,13 +731,13 @@ public class ObservationState : SOLMEREN.GameState
                 //rotate on axis
                 if(rotation.x != 0)
                 {
-                    qTotal = Quaternion.AngleAxis(-rotation.x * mRotationPower * Time.deltaTime, axis);
+                    qTotal = Quaternion.AngleAxis(-rotation.x / Camera.main.pixelWidth * mRotationPower, axis);
                 }
 
                 //rotate on defaultRight
                 if(rotation.y != 0)
                 {
-                    qTotal *= Quaternion.AngleAxis(rotation.y * mRotationPower * Time.deltaTime, defaultRight);
+                    qTotal *= Quaternion.AngleAxis(rotation.y / Camera.main.pixelHeight * mRotationPower, defaultRight);
                 }
 
                 trackballTransform.localRotation = qTotal * trackballTransform.localRotation;
