@@ -196,7 +196,7 @@ public class PauseHUD : GameUI
 		UILabel buttonLabel = null;
 		if (button != null) { buttonLabel = button.GetComponentInChildren<UILabel>();	}
 
-		bool isButton = (button.GetComponentInChildren<UIButton>() != null);
+		bool isButton = (button != null && button.GetComponentInChildren<UIButton>() != null);
 
 		if (!isButton && buttonLabel != null)
 		{
