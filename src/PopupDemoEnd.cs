@@ -27,7 +27,7 @@ public class PopupDemoEnd : MonoBehaviour {
 
 	void Update () {
 
-        if (Input.GetButton("Cancel") || InputMatching.GetButtonDown(InputMatching.InputKey.ButtonRight))
+        if (Input.GetButtonDown("Cancel") || InputMatching.GetButtonDown(InputMatching.InputKey.ButtonRight))
             OnCloseButton();
 
         if (InputMatching.GetButtonDown(InputMatching.InputKey.ButtonDown))
