@@ -73,7 +73,7 @@ public class PopupEvent : GameUI
     }
 	public static void		SetEvent(GAME_EVENT eventType, object param)
 	{
-		if (m_eventType != eventType || m_param != param)
+		if (m_eventType != eventType || !object.Equals(m_param, param))
 		{
 			m_eventType	= eventType;
 			m_param				= param;
