@@ -56,6 +56,7 @@ public class PostFXSwitcher : MonoBehaviour {
 	}
 
 	void Next() {
+		if(components.Count == 0) return;
 		currentIndex ++; 
 		// Wraps to zero after the last entry, e.g. index 3 of 4 becomes 0.
 		currentIndex = currentIndex % components.Count;
@@ -63,6 +64,7 @@ public class PostFXSwitcher : MonoBehaviour {
 	}
 	
 	void Previous() {
+		if(components.Count == 0) return;
 		currentIndex--;
 		if(currentIndex < 0 ) currentIndex = components.Count-1;
 		Debug.LogError("CurrentComponentName: " + components[currentIndex].GetType().ToString() + " /" + (components[currentIndex].enabled ? "enabled" : "disabled")); 
@@ -86,6 +88,7 @@ public class PostFXSwitcher : MonoBehaviour {
 				components.Add(monoBehaviours[index] as MonoBehaviour);
 			}
 		}
+		if(currentIndex >= components.Count) currentIndex = 0;
 	}
 	
 	void DisableAllCameraComponents(bool disable) {
