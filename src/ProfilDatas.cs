@@ -210,6 +210,12 @@ public class ProfilDatas
         nbGoofyActionsCompleted.Clear();
         nbFarSightActionsCompleted.Clear();
         nbBlackMagicActionsCompleted.Clear();
+        nbMoustacheActionsCompleted.Clear();
+        nbNietzcheActionsCompleted.Clear();
+        nbThorHammerActionsCompleted.Clear();
+        nbBlackDrakeActionsCompleted.Clear();
+        nbPuzzleCompleted.Clear();
+        nbInterrogatoryCompleted.Clear();
         egoCompleted.Clear();
         nbTimedSynthesCompleted = 0;
     }
