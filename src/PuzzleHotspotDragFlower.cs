@@ -34,8 +34,8 @@ public class PuzzleHotspotDragFlower : PuzzleHotspotDrag
 		Debug.DrawRay (TransformFromLaunchingRay.position, clickPos3dUserScreen, Color.red);
 		
 		Vector3 directionRight = (circleCenter.position - TransformFromLaunchingRay.position);
-		directionRight.Normalize ();
 		directionRight.y = 0; // ensures right is exactly horizontal
+		directionRight.Normalize ();
 		Vector3 directionUp = Vector3.Cross (directionRight, Vector3.up);
 		
 		// from mouse clickPos3dUserScreen in users's world, let's find the coordinates in the circle frame of reference
@@ -77,7 +77,7 @@ public class PuzzleHotspotDragFlower : PuzzleHotspotDrag
 		float enlargedRadius = radius * 2;
 		if (Vector3.SqrMagnitude (oneHalfRadiusVector) > enlargedRadius * enlargedRadius)
 		{
-			clickPos3dScreen = TransformFromLaunchingRay.position + oneHalfRadiusVector.normalized * enlargedRadius;
+			oneHalfRadiusVector = oneHalfRadiusVector.normalized * enlargedRadius;
 		}
 
 		// 3. test for walls
