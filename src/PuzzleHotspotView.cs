@@ -31,7 +31,7 @@ public class PuzzleHotspotView : PuzzleHotspot
 		if (mainCam != null)
 		{
 			float dot = Vector3.Dot (transform.forward, mainCam.attachedCamera.transform.forward);
-			float acos = angleTolerance * Mathf.Deg2Rad / 2;
+			float acos = 1f - Mathf.Cos (angleTolerance * Mathf.Deg2Rad / 2);
 			if (dot >= -1 && dot <= acos - 1)
 			{
 				cumulatedTime += Time.deltaTime;
