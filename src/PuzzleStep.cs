@@ -84,7 +84,7 @@ public class PuzzleStep
 			AC.AdvGame.RunActionListAsset (ActionList);
 			isRunning = true;
 		}
-		else if (ActionList == null)
+		else if (ActionList == null && parent)
 		{
             parent.ValidStep();
 		}
