@@ -405,8 +405,8 @@ public partial class QuestEntry
 		if (child!= null && m_childs.Contains(child))
 		{
 			m_childs.Remove(child);
-			child.m_parent = null;
 			RemoveFromManifest(child);
+			child.m_parent = null;
 		}
 	}
 
@@ -480,7 +480,7 @@ public partial class QuestEntry
 
 		// Retrieve resources from config asset
 		Quests template = Config<QuestLog>.Instance.template;
-		QuestEntry entry = template.GetEntry(id, RegexOptions.None);
+		QuestEntry entry = template.GetEntry("^" + Regex.Escape(id) + "$", RegexOptions.None);
 		if (entry != null)
 		{
 			guid = entry.guid;
@@ -566,9 +566,10 @@ public partial class QuestEntry
 
 		BeginEditing();
 
-		for (int i = 0; i < inactiveChilds.Count; ++i)
+		List<QuestEntry> pending = new List<QuestEntry>(inactiveChilds);
+		for (int i = 0; i < pending.Count; ++i)
 		{
-			QuestEntry child = inactiveChilds[i];
+			QuestEntry child = pending[i];
 		
 			if (child.actions == null || child.brain == (int)States.IGNORED)
 			{
