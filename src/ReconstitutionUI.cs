@@ -151,6 +151,7 @@ public class ReconstitutionUI : GameUI
         else
         {
             speakerText.gameObject.SetActive(true);
+            speakerText.text = speaker;
         }
 
         subtitleLabel.text = text;
