@@ -39,7 +39,7 @@ public class SaveManager : Galnovo.Singleton<SaveManager>
 	public SaveManager()
 	{
 		
-		acSaveSystem= saveSystem;
+		acSaveSystem= null;
 		
 		mGameConfig = Galnovo.Singleton<ABCGameConfigurator>.Instance;
 		
@@ -92,6 +92,8 @@ public class SaveManager : Galnovo.Singleton<SaveManager>
 	public override void Awake()
     {
 		base.Awake();
+		
+		acSaveSystem = saveSystem;
 		
 
 		Config<QuestLog>.Instance.activeQuests.AddListener(OnObjectivesUpdated);
@@ -326,6 +328,7 @@ public class SaveManager : Galnovo.Singleton<SaveManager>
         }
 		
         isLoading = false;
+		isWritingOrReading = false;
         
     }
 	
