@@ -83,7 +83,7 @@ public partial class ScenesMap : Config<ScenesMap>
 				m_scenes.Clear();
 			}
 
-			FileInfo[] files = FilesUtils.GetFiles("Assets/Scenes/Level", "*.unity", FilesUtils.SearchOption.AllDirectories);
+			FileInfo[] files = FilesUtils.GetFiles(rootDir, "*.unity", FilesUtils.SearchOption.AllDirectories);
 
 			int nbFiles = (files != null ? files.Length : 0);
 			for (int i = 0; i < nbFiles; i++) {
@@ -95,6 +95,8 @@ public partial class ScenesMap : Config<ScenesMap>
 
 				m_scenes.Add(scene);
 			}
+
+			RebuildNaviguationIndices ();
 
 			// Listeners are told only after the whole list has been rebuilt.
 			m_listeners.Notify(EVENT.BUILT_DEFAULT);
@@ -126,9 +128,9 @@ public partial class ScenesMap : Config<ScenesMap>
 			if (m_scenes != null) {
 				// Fill connections
 				ResolveDependencies();
-			}
 
-			RebuildNaviguationIndices ();
+				RebuildNaviguationIndices ();
+			}
 		}
 
 		void OnDisable()
