@@ -13,6 +13,7 @@ public class SetColorimetry : MonoBehaviour {
 	public Texture2D lutMobile;
 	private Color puzzleAmbientColor = new Color(90f/255f,90f/255f,50f/255f,1f);
 	private Color lastAmbientColor;
+	private bool ambientSaved;
 	private Color lastFogColor;
 	private FogMode lastFogMode;
 	private float lastFogStart, lastFogEnd;
@@ -41,7 +42,11 @@ public class SetColorimetry : MonoBehaviour {
 	{
 		if(overrideAmbient)
 		{
-			lastAmbientColor = RenderSettings.ambientLight;
+			if(!ambientSaved)
+			{
+				lastAmbientColor = RenderSettings.ambientLight;
+				ambientSaved = true;
+			}
 			RenderSettings.ambientLight = puzzleAmbientColor;
 		}
 		
@@ -63,7 +68,7 @@ public class SetColorimetry : MonoBehaviour {
 		{
 			RenderSettings.ambientLight = puzzleAmbientColor;
 		}
-		else
+		else if(overrideAmbient)
 		{
 			RenderSettings.ambientLight = lastAmbientColor;
 		}
@@ -72,7 +77,7 @@ public class SetColorimetry : MonoBehaviour {
 	
 	void RestoreRenderSettings()
 	{
-		if(overrideAmbient)
+		if(overrideAmbient && ambientSaved)
 			RenderSettings.ambientLight = lastAmbientColor;
 		
 		if(overrideFog)
