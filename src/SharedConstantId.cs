@@ -6,7 +6,7 @@ public class SharedConstantId
     GameObject	m_ownerRef	=	null;
     AC.ConstantID   m_constantID = null;
 
-	public GameObject owner { set { if(m_owner != value) { m_owner = value; m_ownerRef = null; } } }
+	public GameObject owner { set { if(m_owner != value) { m_owner = value; m_ownerRef = null; m_constantID = null; } } }
 
     public int constantID
 	{ 
