@@ -19,9 +19,16 @@ public class SoundManager
     }
     public static void UnloadFolder(string path)
     {
-        string voiceCode = Lang.CodeToVoice(Lang.IntToVoiceCode(ABCOptions.Get().abcOptions.audioLang));
-        string directory = "Speech/" + voiceCode + "/" + path;
-        if (loadedFolders.ContainsKey(directory))
+        string suffix = "/" + path;
+        List<string> directories = new List<string>();
+        foreach (string key in loadedFolders.Keys)
+        {
+            if (key.StartsWith("Speech/") && key.EndsWith(suffix) && key.IndexOf('/', 7) == key.Length - suffix.Length)
+            {
+                directories.Add(key);
+            }
+        }
+        foreach (string directory in directories)
         {
             loadedFolders.Remove(directory);
         }
