@@ -45,6 +45,7 @@ public class TaskProgression
 			m_dom = m_max - m_min;
 			m_notified = float.MinValue;
 			this.cur = Mathf.Clamp ( cur, min, max );
+			m_prc = ( m_dom > 0 ) ? ( float ) ( m_cur - m_min ) / m_dom : 1;
 		}
 	}
 
@@ -63,8 +64,8 @@ public class TaskProgression
 	}
 
 	public string dsc {
-		get { lock ( m_dsc ) { return m_dsc; } }
-		set { lock ( m_dsc ) { m_dsc = string.IsNullOrEmpty ( value ) ? string.Empty : value  ; } }
+		get { lock ( m_lock ) { return m_dsc; } }
+		set { lock ( m_lock ) { m_dsc = string.IsNullOrEmpty ( value ) ? string.Empty : value  ; } }
 	}
 
 	public float prc {
