@@ -248,6 +248,10 @@ public class UIACDragDropItem : UIDragDropItem
         {
             gameObject.GetComponent<Collider>().enabled = false;
         }
+        else
+        {
+            gameObject.GetComponent<Collider>().enabled = true;
+        }
     }
 
     protected override GameObject StartDragging()
