@@ -90,7 +90,10 @@ public class UILang
 
     public void SetSelected( bool selected )
     {
-        icon.color = selected ? new UnityEngine.Color(1, 1, 1, 1) : new UnityEngine.Color(1, 1, 1, 0.3f);
+        if (icon != null)
+        {
+            icon.color = selected ? new UnityEngine.Color(1, 1, 1, 1) : new UnityEngine.Color(1, 1, 1, 0.3f);
+        }
     }
 
     public void OnLangSelected()
