@@ -70,6 +70,17 @@ public class blurText : MonoBehaviour {
 	}
 	
 	
+	void OnDestroy()
+	{
+		if (rTex != null) Destroy(rTex);
+		if (rTex2 != null) Destroy(rTex2);
+		if (rTexToCombine != null) Destroy(rTexToCombine);
+		if (rTex2ToCombine != null) Destroy(rTex2ToCombine);
+		if (m_Material != null) Destroy(m_Material);
+		if (m_combineMaterial != null) Destroy(m_combineMaterial);
+	}
+	
+	
 	void InitShaders()
 	{	
 		blurShader = Shader.Find("Blur");
@@ -133,6 +144,7 @@ public class blurText : MonoBehaviour {
 		copyCam.transform.position = t.position;
 		copyCam.transform.rotation = t.rotation;
 		copyCam.backgroundColor = new Color(0f,0f,0f,0f);
+		copyCam.enabled = false;
 	}
 	
 	
@@ -234,10 +246,10 @@ public class blurText : MonoBehaviour {
 	
 	
 		if (saveButton){
+			saveButton = false;
 			SaveRenderTexture(rTex,"testBlurText");
 			SaveRenderTexture(rTexToCombine,"toCombine");
 			SaveRenderTexture(rTex2,"rTex2");
-			saveButton = false;
 		}
 		
 	}
@@ -355,6 +367,7 @@ public class blurText : MonoBehaviour {
 		
 		byte[] bytes;
 		bytes = texture.EncodeToPNG();
+		Destroy(texture);
 		
 		string path;
 		//save the images to a testBlur folder next to the Assets folder
