@@ -49,6 +49,9 @@ public class centeredBlur : MonoBehaviour {
 		if (m_Material) {
 			DestroyImmediate (m_Material);
 		}
+		if (m_Material2) {
+			DestroyImmediate (m_Material2);
+		}
 	}
 	
 	public void SetDistRatio(bool lightBlur)
