@@ -17,7 +17,15 @@ public class inkAnim : MonoBehaviour
 	void Start()
 	{
 		m_renderer = gameObject.GetComponent<MeshRenderer>();
-		stainedMaterial = m_renderer.sharedMaterials[0];
+		stainedMaterial = m_renderer.material;
+	}
+
+	void OnDestroy()
+	{
+		if (stainedMaterial != null)
+		{
+			Destroy(stainedMaterial);
+		}
 	}
 
 	// Update is called once per frame

@@ -65,6 +65,21 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public Material[] sharedMaterials { get; set; } = new Material[0];
+		Material m_material;
+
+		// This renderer's own copy of its first material, made on first use.
+		public Material material
+		{
+			get
+			{
+				if (m_material == null && sharedMaterials.Length > 0)
+				{
+					m_material = new Material(sharedMaterials[0].shader) { name = sharedMaterials[0].name };
+				}
+				return m_material;
+			}
+		}
+
 		public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
 	}
 
