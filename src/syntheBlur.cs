@@ -168,6 +168,10 @@ public class syntheBlur : MonoBehaviour {
 			material2 = new Material(maskShader);
 		}
 
+		if (alphaTexture != null)
+			Destroy(alphaTexture);
+		if (alphaTextureTmp != null)
+			Destroy(alphaTextureTmp);
 		alphaTexture = new RenderTexture(Camera.main.pixelWidth, Camera.main.pixelHeight, 0);
 		alphaTexture.DiscardContents();
 		alphaTextureTmp = new RenderTexture(Camera.main.pixelWidth, Camera.main.pixelHeight, 0);
@@ -323,7 +327,7 @@ public class syntheBlur : MonoBehaviour {
 			}
 
 			distFactor = (dist > blurParams[i][1]) ? 1f : (dist / blurParams[i][1]);
-			if (dist < closestPOIDist) {
+			if (closestPOI == i) {
 				distFactorClosestPOI = distFactor;
 			}
 
@@ -592,6 +596,7 @@ public class syntheBlur : MonoBehaviour {
 
     void OnRenderImage(RenderTexture source, RenderTexture destination) {
 		if (nbSynthe == 0) {
+			Graphics.Blit(source, destination);
 			return;
 		}
 		material2.SetTexture("_SharpRender", source);
@@ -739,7 +744,7 @@ public class syntheBlur : MonoBehaviour {
 			vibrationCursorPosition = new Vector2(-1, -1);
 		} else if (blurRatioBasedOnCamZoom > 0.05 && zooming) { // Vibrations & new timer time syncing when camera is in the process of zooming
 			vibrationTimer = vibrationMaxTime;
-			float intensityMid = vibrationMidIntensity + blurRatioBasedOnCamZoom * (vibrationMaxIntensity / vibrationMidIntensity);
+			float intensityMid = vibrationMidIntensity + blurRatioBasedOnCamZoom * (vibrationMaxIntensity - vibrationMidIntensity);
 			PadVibrate(intensityMid);
 		} else {
 			if (cursorIsMoving) { // No vibration during movement
