@@ -166,6 +166,7 @@ public class GlobalFogCustom : MonoBehaviour
 		copyCam.backgroundColor = new Color ( 0 ,0 ,0 ,0 );
 		copyCam.depthTextureMode = DepthTextureMode.Depth;
 		copyCam.clearFlags = CameraClearFlags.SolidColor;
+		copyCam.enabled = false;
 	}
 
 	public void updateCopyCamPosition() {
