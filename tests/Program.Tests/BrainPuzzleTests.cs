@@ -210,6 +210,17 @@ public class BrainPuzzleTests : EngineTest
 		Assert.Contains("BRAIN_MAIN(Clone)/Anchor_Top/Title: label \"Who wrote the letter?\"", Game.Screen());
 	}
 
+	// A clue is new when a later completed step finds it, though the first step's clue is of a closed question.
+	[Fact]
+	public void J34_BrainClues_NewClueFromALaterCompletedStep()
+	{
+		Level.Load(c_scene);
+		Complete("obj_01_step_01", "obj_01_step_02");
+		Resources.Load<BrainQuestion>("BrainQuestions/BrainQuestion_01").SetState(BrainQuestion.State.Closed);
+		Resources.Load<BrainQuestion>("BrainQuestions/BrainQuestion_02").SetState(BrainQuestion.State.New);
+		Assert.True(Config<BrainClues>.Instance.NewClueAvailable(new System.Collections.Generic.List<QuestEntry> { Entry("obj_01_step_01"), Entry("obj_01_step_02") }));
+	}
+
 	// What the quest log's save keeps of the brain: the open questions' states and the clues placed in them.
 	[Fact]
 	public void BrainProgress_SavedAndRead()

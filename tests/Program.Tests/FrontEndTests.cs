@@ -88,6 +88,19 @@ public class FrontEndTests : EngineTest
 	}
 
 	[Fact]
+	public void J03_Start_LeftWhenTheHeldMouseIsReleased()
+	{
+		Game.Boot();
+		Game.Run("key Escape", "frames 20");
+		Engine.SetMouseButton(0, true);
+		Engine.RunFrames(20);
+		Assert.Equal((int)MENU.START, Menus.cur);
+		Engine.SetMouseButton(0, false);
+		Engine.RunFrames(20);
+		Assert.Equal((int)MENU.PROFILS, Menus.cur);
+	}
+
+	[Fact]
 	public void J04_Profiles_CreateSelectAndDeleteWithConfirmation()
 	{
 		Game.ToMainMenu("Alice");

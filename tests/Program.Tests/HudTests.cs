@@ -92,6 +92,7 @@ public class HudTests : EngineTest
 		Click("MAIN_HUD(Clone)/BottomRight/Button_Fold");
 		GameObject slot = Ui.Find("MAIN_HUD(Clone)/Inventory/Slot5");
 		Assert.Equal("inv_letter", slot.GetComponent<UISprite>().spriteName);
+		Assert.True(slot.GetComponent<Collider>().enabled);
 
 		UICamera.Notify(slot, "OnDragStart", null);
 		Assert.NotNull(MainHUD.instance.DraggedItem);
@@ -203,11 +204,13 @@ public class HudTests : EngineTest
 	{
 		Load();
 		Game.Run("key Escape", "frames 5");
-		HelpPages.ShowTutoAsEvent(HelpPages.Ident.INVENTORY);
+		int calls = 0;
+		HelpPages.ShowTutoAsEvent(HelpPages.Ident.INVENTORY, () => calls++);
 		Assert.False(Profils.current.datas.GetTutoFlag(HelpPages.Ident.INVENTORY));
 		Click("PAUSE(Clone)/Resume");
 		Engine.RunFrames(300);
 		Assert.True(Profils.current.datas.GetTutoFlag(HelpPages.Ident.INVENTORY));
+		Assert.Equal(1, calls);
 	}
 
 	[Fact]
