@@ -3,18 +3,18 @@ using AC;
 
 public class ConversationUI : Galnovo.UI.Page
 {
-	public GameObject[] choices = new GameObject[4];
+	public GameObject[] choices = new GameObject[ABCGameConfigurator.ConversationMaxQuestions];
 	
 	private PlayerInput mPlayerInput;
 	private Conversation mActiveConversation;
-	private UILabel[] mLabels = new UILabel[4];
+	private UILabel[] mLabels = new UILabel[ABCGameConfigurator.ConversationMaxQuestions];
 	private bool bClicked;
 	
 	protected override void Awake ()
 	{
 		base.Awake();
 		
-		for(int i=0; i<4; ++i)
+		for(int i=0; i<ABCGameConfigurator.ConversationMaxQuestions; ++i)
 		{
 			GameObject go = choices[i];
 			if ( go != null )
@@ -67,7 +67,7 @@ public class ConversationUI : Galnovo.UI.Page
 
 		mActiveConversation = activeConv;
 		
-		for(int i=0; i<4;++i)
+		for(int i=0; i<ABCGameConfigurator.ConversationMaxQuestions;++i)
 		{
 			if( i < mActiveConversation.options.Count )
 			{

@@ -486,7 +486,7 @@ public class MenuMain : MenuBehaviour
             Profil profil = Profils.Instance.activeProfil;
 
             //Make sure that the object will always display the right number of EGO
-            m_egoScore.text = (profil != null ? profil.datas.ego : 0) + " / " + 1080;
+            m_egoScore.text = (profil != null ? profil.datas.ego : 0) + " / " + ABCGameConfigurator.MaxEgoPoints;
 		}
 
         CreateLocalizations();

@@ -4,7 +4,7 @@ using UnityEngine;
 public class MenuNodes
 {
 	private const int MAX_NODES = 32;
-	private MenuNode[] m_slots = new MenuNode[32];
+	private MenuNode[] m_slots = new MenuNode[MAX_NODES];
 	private List<int> m_list = new List<int>();
 	public MenuNodes(GameObject root, params MenuNode.Desc[] descs)
 	{
@@ -16,12 +16,12 @@ public class MenuNodes
 		{
 			return;
 		}
-		int count = (descs.Length < 32) ? descs.Length : 32;
+		int count = (descs.Length < MAX_NODES) ? descs.Length : MAX_NODES;
 		this.m_list.Capacity = count;
-		int[] idCounts = new int[32];
+		int[] idCounts = new int[MAX_NODES];
 		foreach (MenuNode.Desc desc in descs)
 		{
-			if (desc.id >= 32)
+			if (desc.id >= MAX_NODES)
 			{
 				Debug.LogError("invalid menu node id: " + desc.id);
 			}
@@ -34,17 +34,17 @@ public class MenuNodes
 				}
 			}
 		}
-		foreach (MenuNode.Desc desc2 in descs)
+		foreach (MenuNode.Desc desc in descs)
 		{
-			if (desc2.id < 32)
+			if (desc.id < MAX_NODES)
 			{
-				if (this.m_slots[desc2.id] == null)
+				if (this.m_slots[desc.id] == null)
 				{
-					MenuNode menuNode = new MenuNode(root, desc2);
+					MenuNode menuNode = new MenuNode(root, desc);
 					if (menuNode.obj != null)
 					{
-						this.m_slots[desc2.id] = menuNode;
-						this.m_list.Add(desc2.id);
+						this.m_slots[desc.id] = menuNode;
+						this.m_list.Add(desc.id);
 					}
 				}
 			}
@@ -54,7 +54,7 @@ public class MenuNodes
 	{
 		get
 		{
-			return (id >= 0 && id < 32) ? this.m_slots[id] : null;
+			return (id >= 0 && id < MAX_NODES) ? this.m_slots[id] : null;
 		}
 	}
 	public void ShowNode(int id)

@@ -645,7 +645,7 @@ public class MenuProfils : MenuBehaviour
 	
 	private char InputValidation(string text, int charIndex, char addedChar)
 	{
-		if(text != null && text.Length >= 13)
+		if(text != null && text.Length >= Profils.MAX_NAME_LEN)
 		{
 			return '\0';
 		}

@@ -369,7 +369,7 @@ public class MenuTimeLine : MenuBehaviour
 		{
 			this.m_audioSrc.Play();
 		}
-		this.m_pauseFadeTime = 1f;
+		this.m_pauseFadeTime = PAUSE_FADE_TIME;
 	}
 
 	private bool SoundFinished()
@@ -529,7 +529,7 @@ public class MenuTimeLine : MenuBehaviour
 		float deltaTime = Time.deltaTime;
 		this.m_pauseFadeTime = ((this.m_pauseFadeTime > deltaTime) ? (this.m_pauseFadeTime - deltaTime) : 0f);
 		Color color = this.pauseColor;
-		color.a = this.m_pauseFadeTime / 1f;
+		color.a = this.m_pauseFadeTime / PAUSE_FADE_TIME;
 		this.m_iconPause.color = color;
 	}
 
@@ -556,12 +556,12 @@ public class MenuTimeLine : MenuBehaviour
 				this.Stop();
 				return;
 			}
-			if (this.m_displayTime < 4f)
+			if (this.m_displayTime < MINIMUM_DISPLAY_TIME)
 			{
 				this.m_displayTime += Time.deltaTime;
 			}
 			bool soundFinished = this.SoundFinished();
-			if ((soundFinished && this.m_displayTime >= 4f) || (vignette.appearance != UIVignette.APP.UNLOCKED && this.m_displayTime >= 1f))
+			if ((soundFinished && this.m_displayTime >= MINIMUM_DISPLAY_TIME) || (vignette.appearance != UIVignette.APP.UNLOCKED && this.m_displayTime >= 1f))
 			{
 				if (!this.SelectNextVignette())
 				{
