@@ -53,11 +53,11 @@ internal sealed class ConeIntersector
 		reticlePosition = ray.GetPoint(distance);
 		// tan(half the vertical field of view) is the half-height of the view one unit away, and
 		// dividing it by half the screen height gives world units per pixel there. With 60
-		// degrees, a 1080 pixel screen and spriteRadius 50, num is about 0.577, num2 about 0.107
+		// degrees, a 1080 pixel screen and spriteRadius 50, tanHalfFov is about 0.577, reticleDiameter about 0.107
 		// and reticleRadius about 0.053.
-		float num = Mathf.Tan(Camera.main.fieldOfView * 0.5f * 3.14159274f / 180f);
-		float num2 = num / ((float)Screen.height * 0.5f) * spriteRadius * 2f;
-		reticleRadius = num2 * 0.5f;
+		float tanHalfFov = Mathf.Tan(Camera.main.fieldOfView * 0.5f * 3.14159274f / 180f);
+		float reticleDiameter = tanHalfFov / ((float)Screen.height * 0.5f) * spriteRadius * 2f;
+		reticleRadius = reticleDiameter * 0.5f;
 		reticleNormal = plane.normal;
 		reticleRotation = Camera.main.transform.rotation;
 		GameObject gameObject = (!debugDisplay) ? null : GameObject.Find("Reticle");
@@ -65,7 +65,7 @@ internal sealed class ConeIntersector
 		{
 			SpriteRenderer component = gameObject.GetComponent<SpriteRenderer>();
 			Vector3 a = Vector3.Scale(component.sprite.bounds.size, gameObject.transform.localScale);
-			Vector3 vector = Vector3.Scale(gameObject.transform.localScale, new Vector3(num2 / a.x, num2 / a.y, 1f));
+			Vector3 vector = Vector3.Scale(gameObject.transform.localScale, new Vector3(reticleDiameter / a.x, reticleDiameter / a.y, 1f));
 			gameObject.transform.localScale = vector;
 			gameObject.transform.rotation = Camera.main.transform.rotation;
 			gameObject.transform.position = this.reticlePosition;
@@ -98,60 +98,60 @@ internal sealed class ConeIntersector
 		// InverseTransformDirection undoes only the box's rotation. Positions are therefore made
 		// relative to the box centre first, and the collider size is scaled by localScale instead,
 		// which leaves an axis-aligned box centred at the origin.
-		Vector3 vector = box.transform.InverseTransformDirection(reticlePosition - box.transform.position);
-		Vector3 normalized = box.transform.InverseTransformDirection(reticleNormal);
+		Vector3 reticleCentre = box.transform.InverseTransformDirection(reticlePosition - box.transform.position);
+		Vector3 localReticleNormal = box.transform.InverseTransformDirection(reticleNormal);
 		Vector3 origin = box.transform.InverseTransformDirection(viewPoint - box.transform.position);
 		Vector3 direction = box.transform.InverseTransformDirection(reticlePosition - viewPoint);
 		Ray ray = new Ray(origin, direction);
 		Vector3 b = Vector3.Scale(box.transform.localScale, component.size);
 		Bounds aabb = new Bounds(Vector3.zero, b);
-		bool flag = false;
+		bool separated = false;
 		foreach (Vector3 item in FeaturePointsFrom(aabb, ray))
 		{
-			Vector3 vector2 = item - ray.origin;
-			Vector3 vector3 = Vector3.Cross(ray.direction, vector2);
-			Vector3 vector4 = vector + Vector3.Cross(vector3, normalized).normalized * reticleRadius;
-			// vector3 is the normal of the plane that holds the cone axis and the feature point,
-			// and vector4 is the rim point of the reticle in that plane. This line gives the
+			Vector3 toFeature = item - ray.origin;
+			Vector3 axialPlaneNormal = Vector3.Cross(ray.direction, toFeature);
+			Vector3 rimPoint = reticleCentre + Vector3.Cross(axialPlaneNormal, localReticleNormal).normalized * reticleRadius;
+			// axialPlaneNormal is the normal of the plane that holds the cone axis and the feature point,
+			// and rimPoint is the rim point of the reticle in that plane. This line gives the
 			// normal of the cone's tangent plane through the apex and that rim point.
-			Vector3 normalized2 = Vector3.Cross(vector3, vector4 - ray.origin).normalized;
-			Plane plane = new Plane(normalized2, vector4);
-			Vector3 a = Vector3.Scale(aabb.extents, normalized2);
+			Vector3 tangentNormal = Vector3.Cross(axialPlaneNormal, rimPoint - ray.origin).normalized;
+			Plane plane = new Plane(tangentNormal, rimPoint);
+			Vector3 a = Vector3.Scale(aabb.extents, tangentNormal);
 			// This is the projected half-extent of the box on the plane normal. If the box
 			// centre's signed distance is larger than it, every corner lies on the positive side
 			// and the plane separates the box from the cone.
-			float num = Mathf.Abs(a.x) + Mathf.Abs(a.y) + Mathf.Abs(a.z);
+			float projectedExtent = Mathf.Abs(a.x) + Mathf.Abs(a.y) + Mathf.Abs(a.z);
 			float distanceToPoint = plane.GetDistanceToPoint(Vector3.zero);
-			if (distanceToPoint + num > 0f && distanceToPoint - num > 0f)
+			if (distanceToPoint + projectedExtent > 0f && distanceToPoint - projectedExtent > 0f)
 			{
-				flag = true;
-				Ray ray2 = new Ray(ray.origin, vector2);
+				separated = true;
+				Ray ray2 = new Ray(ray.origin, toFeature);
 				float distance;
-				if (new Plane(normalized, vector).Raycast(ray2, out distance))
+				if (new Plane(localReticleNormal, reticleCentre).Raycast(ray2, out distance))
 				{
 					debugFeaturePoints[1] = box.transform.position + box.transform.TransformDirection(ray2.GetPoint(distance));
-					debugFeaturePoints[0] = box.transform.position + box.transform.TransformDirection(vector4);
+					debugFeaturePoints[0] = box.transform.position + box.transform.TransformDirection(rimPoint);
 				}
 				break;
 			}
 		}
-		if (!flag)
+		if (!separated)
 		{
 			// Fallback: a plane through the apex that faces against the reticle normal; a box
 			// wholly on its positive side lies behind the apex.
-			Plane plane2 = new Plane(-normalized, ray.origin);
+			Plane plane2 = new Plane(-localReticleNormal, ray.origin);
 			Vector3 a2 = Vector3.Scale(aabb.extents, plane2.normal);
-			float num2 = Mathf.Abs(a2.x) + Mathf.Abs(a2.y) + Mathf.Abs(a2.z);
+			float projectedExtent = Mathf.Abs(a2.x) + Mathf.Abs(a2.y) + Mathf.Abs(a2.z);
 			float distanceToPoint2 = plane2.GetDistanceToPoint(Vector3.zero);
-			if (distanceToPoint2 + num2 > 0f && distanceToPoint2 - num2 > 0f)
+			if (distanceToPoint2 + projectedExtent > 0f && distanceToPoint2 - projectedExtent > 0f)
 			{
-				flag = true;
+				separated = true;
 			}
 		}
-		DebugDisplay(box.transform.position, flag);
-		// flag means a separating plane was found, so the result is true when the box meets the
+		DebugDisplay(box.transform.position, separated);
+		// separated means a separating plane was found, so the result is true when the box meets the
 		// cone, and false for a missing box or collider.
-		return !flag;
+		return !separated;
 	}
 
 	private static Color AlphaOn(Color c, float a = 0.5f)
