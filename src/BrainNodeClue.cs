@@ -71,7 +71,7 @@ public class BrainNodeClue : BrainNode
 	public override bool Load( Stream stream
 							 , WrapFormatter formatter )
 	{
-		string value = (string)formatter.Deserialize<string>(stream);
+		string value = formatter.Deserialize<string>(stream);
 		if (value != null)
 		{
 			m_gameKey = (value == string.Empty) ? null : value;

@@ -242,7 +242,7 @@ public class MenuTimeLine : MenuBehaviour
 	private bool SelectNextUnlockedVignette()
 	{
 		int count = (this.m_vignettes != null) ? this.m_vignettes.Count : 0;
-		int lastIndex = (int)((count > 0) ? (count - 1) : 0);
+		int lastIndex = (count > 0) ? (count - 1) : 0;
 		if (lastIndex <= 0)
 		{
 			return false;
@@ -269,7 +269,7 @@ public class MenuTimeLine : MenuBehaviour
 	private bool SelectNextVignette()
 	{
 		int count = (this.m_vignettes != null) ? this.m_vignettes.Count : 0;
-		int lastIndex = (int)((count > 0) ? (count - 1) : 0);
+		int lastIndex = (count > 0) ? (count - 1) : 0;
 		if (lastIndex <= 0)
 		{
 			return false;

@@ -50,15 +50,14 @@ public static class WidgetUtility
 	{
 		if (obj == null)
 		{
-			return (T)((object)null);
+			return null;
 		}
 		if (string.IsNullOrEmpty(name) || obj.name == name)
 		{
 			MonoBehaviour[] components = obj.GetComponents<MonoBehaviour>();
-			MonoBehaviour[] array = components;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < components.Length; i++)
 			{
-				MonoBehaviour monoBehaviour = array[i];
+				MonoBehaviour monoBehaviour = components[i];
 				if (monoBehaviour is T)
 				{
 					return monoBehaviour as T;
@@ -75,7 +74,7 @@ public static class WidgetUtility
 				return widget;
 			}
 		}
-		return (T)((object)null);
+		return null;
 	}
 	public static List<T> GetWidgets<T>(GameObject obj, string name, ref List<T> result) where T : class
 	{
@@ -88,10 +87,9 @@ public static class WidgetUtility
 			return result;
 		}
 		MonoBehaviour[] components = obj.GetComponents<MonoBehaviour>();
-		MonoBehaviour[] array = components;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < components.Length; i++)
 		{
-			MonoBehaviour monoBehaviour = array[i];
+			MonoBehaviour monoBehaviour = components[i];
 			if (monoBehaviour is T && (string.IsNullOrEmpty(name) || monoBehaviour.name == name))
 			{
 				result.Add(monoBehaviour as T);
