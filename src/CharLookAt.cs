@@ -149,20 +149,19 @@ public class CharLookAt : MonoBehaviour {
 		return lookAtTargetCandidate;
 	}
 
-	private Transform SelectLookAtTArget()
+	private Transform SelectLookAtTarget()
 	{
-		GameObject candidate1	= ActionCustomSpeech.lastSpeaker != null && ActionCustomSpeech.lastSpeaker != gameObject ? ActionCustomSpeech.lastSpeaker : null;
+		GameObject lastSpeaker	= ActionCustomSpeech.lastSpeaker != null && ActionCustomSpeech.lastSpeaker != gameObject ? ActionCustomSpeech.lastSpeaker : null;
 
-		GameObject candidate3	= SelectPointOfInterest();
-		GameObject candidate4	= candidate3 != null ? candidate3 : candidate1;
+		GameObject pointOfInterest	= SelectPointOfInterest();
+		GameObject target	= pointOfInterest != null ? pointOfInterest : lastSpeaker;
 
-		Transform lookAtTargetCandidate = SelectTransform(candidate4);
-		return lookAtTargetCandidate;
+		return SelectTransform(target);
 	}
 
 	private void UpdatelookAtTarget()
 	{
-		lookAtTarget = SelectLookAtTArget();
+		lookAtTarget = SelectLookAtTarget();
 	}
 
 	private void MonitorLookAtIKWeight()
