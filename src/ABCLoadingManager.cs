@@ -104,14 +104,14 @@ public class ABCLoadingManager : LoadingManager
 							
 							if(Config<Achievements>.Instance.list.Count > desc)
 							{
-								AchievementDesc desc1 = Config<Achievements>.Instance.list[desc];
+								AchievementDesc achievement = Config<Achievements>.Instance.list[desc];
 								
-								string text2 = LocalizationManager.GetTranslationByKey("menu_loading_tips_" + tipsRandomValue.ToString("00"));
-								text2 += "\n";
-								text2 += desc1.desc.txt;
-								text2 += ". ";
+								string tip = LocalizationManager.GetTranslationByKey("menu_loading_tips_" + tipsRandomValue.ToString("00"));
+								tip += "\n";
+								tip += achievement.desc.txt;
+								tip += ". ";
 								
-								labelLine2.text = text2;
+								labelLine2.text = tip;
 							}
 						}
 					}

@@ -154,13 +154,13 @@ public abstract class ABC_GameMode : Galnovo.GameMode
 						if (m_eStateAction == GameMode.StateAction.Push)
 								methodToInvoke = "PushState";
 						
-						var m = typeof(Galnovo.GameMode).GetMethod(methodToInvoke, BindingFlags.NonPublic | BindingFlags.Instance);
-						var m2 = m != null ? m.MakeGenericMethod(m_SystemType) : null;
-						Assertion.Check(m2 != null, "method not found");
+						var stateMethod = typeof(Galnovo.GameMode).GetMethod(methodToInvoke, BindingFlags.NonPublic | BindingFlags.Instance);
+						var genericMethod = stateMethod != null ? stateMethod.MakeGenericMethod(m_SystemType) : null;
+						Assertion.Check(genericMethod != null, "method not found");
 						if (m_Parameters == null)
-							m2.Invoke(this, new object[]{new object[]{}});
+							genericMethod.Invoke(this, new object[]{new object[]{}});
 				else
-							m2.Invoke(this, new object[]{m_Parameters});
+							genericMethod.Invoke(this, new object[]{m_Parameters});
 				}
 				else
 						Log.Error("Invalid game state type");

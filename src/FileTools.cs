@@ -59,19 +59,19 @@ public static class FileTools
 	/// </summary>
 	public static bool Rename(string fileName, string newFileName)
 	{
-		FileInfo fileInfo = new FileInfo(fileName);
-		FileInfo fileInfo2 = new FileInfo(newFileName);
-		if (!fileInfo.Exists)
+		FileInfo source = new FileInfo(fileName);
+		FileInfo destination = new FileInfo(newFileName);
+		if (!source.Exists)
 		{
 			Debug.LogWarning(fileName + " no such file, aborting");
 			return false;
 		}
-		if (fileInfo2.Exists)
+		if (destination.Exists)
 		{
 			Debug.LogWarning("destination: " + newFileName + " already exists, aborting");
 			return false;
 		}
-		fileInfo.MoveTo(newFileName);
+		source.MoveTo(newFileName);
 		return true;
 	}
 }
