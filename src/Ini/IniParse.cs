@@ -93,52 +93,52 @@ namespace Ini
 				StreamReader streamReader = new StreamReader(File.Open(sPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
 				if (streamReader != null)
 				{
-					string text = null;
-					int num = 0;
-					int num2 = 0;
-					string text2 = string.Empty;
-					while ((text = streamReader.ReadLine()) != null)
+					string line = null;
+					int equalsIndex = 0;
+					int semicolonIndex = 0;
+					string currentSection = string.Empty;
+					while ((line = streamReader.ReadLine()) != null)
 					{
-						text = text.Trim();
+						line = line.Trim();
 						// A bracketed line always adds a new section, and later lines go under its
 						// name. Settings above the first header go to a section named by the empty
 						// string, which AddSetting creates.
-						if (text.StartsWith("[") && text.EndsWith("]"))
+						if (line.StartsWith("[") && line.EndsWith("]"))
 						{
-							string text3 = text.Substring(1, text.Length - 2);
+							string sectionName = line.Substring(1, line.Length - 2);
 							data.Add(new Section());
-							data[data.Count - 1].name = text3;
+							data[data.Count - 1].name = sectionName;
 							data[data.Count - 1].settings = new List<Setting>();
-							text2 = text3;
+							currentSection = sectionName;
 							continue;
 						}
-						num = text.IndexOf("=");
-						num2 = text.IndexOf(";");
+						equalsIndex = line.IndexOf("=");
+						semicolonIndex = line.IndexOf(";");
 						// An '=' at index 0 does not make a key. For 'volume = 5 ; loud', '=' is
 						// at 7 and ';' at 11, which gives name 'volume', value '5' and comment
 						// 'loud' once AddSetting trims them. A ';' before the '=' turns the whole
 						// line into a comment.
-						if (num > 0)
+						if (equalsIndex > 0)
 						{
-							if (num2 != -1)
+							if (semicolonIndex != -1)
 							{
-								if (num2 < num)
+								if (semicolonIndex < equalsIndex)
 								{
-									AddSetting(text2, string.Empty, string.Empty, text.Substring(num2 + 1));
+									AddSetting(currentSection, string.Empty, string.Empty, line.Substring(semicolonIndex + 1));
 								}
 								else
 								{
-									AddSetting(text2, text.Substring(0, num), text.Substring(num + 1, num2 - (num + 1)), text.Substring(num2 + 1));
+									AddSetting(currentSection, line.Substring(0, equalsIndex), line.Substring(equalsIndex + 1, semicolonIndex - (equalsIndex + 1)), line.Substring(semicolonIndex + 1));
 								}
 							}
 							else
 							{
-								AddSetting(text2, text.Substring(0, num), text.Substring(num + 1), string.Empty);
+								AddSetting(currentSection, line.Substring(0, equalsIndex), line.Substring(equalsIndex + 1), string.Empty);
 							}
 						}
-						else if (num2 != -1)
+						else if (semicolonIndex != -1)
 						{
-							AddSetting(text2, string.Empty, string.Empty, text.Substring(num2 + 1));
+							AddSetting(currentSection, string.Empty, string.Empty, line.Substring(semicolonIndex + 1));
 						}
 					}
 					streamReader.Close();
