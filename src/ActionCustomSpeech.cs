@@ -170,9 +170,9 @@ public class ActionCustomSpeech : ActionSpeech
 
 		if (anims != null) {
 			{
-				string log_debug2 = "Float_Idle";
-				float got = animator.GetFloat(log_debug2);
-				string log_debug1 = string.Format ("<color= white> current {0} = {1}</color>", log_debug2, got);
+				string idleFloatName = "Float_Idle";
+				float got = animator.GetFloat(idleFloatName);
+				string idleFloatLog = string.Format ("<color= white> current {0} = {1}</color>", idleFloatName, got);
 
 				layerWeightHead = anims.m_layerWeightHead;
 				initialValue = animator.GetLayerWeight(2);
@@ -190,7 +190,7 @@ public class ActionCustomSpeech : ActionSpeech
 					if (comp != null)
 					{
 						comp.m_animator = animator;
-						comp.m_floatIdle = log_debug2;
+						comp.m_floatIdle = idleFloatName;
 						comp.m_floatIdleParam = anims.m_idleParam;
                         GameObject.Destroy(delayedFloat, 2.0f);
 					}
@@ -199,7 +199,7 @@ public class ActionCustomSpeech : ActionSpeech
 				animator.SetBool (anims.m_key, play);
 				animator.SetBool (anims.m_trigger, play);
 
-				Debug.Log (string.Format ("<color=#EE80C8><b>{0} CUSTOM SPEECH:</b> <color=white>{1}</color>: SetBool( {2} = {3} ), SetBool( {4} = {5} ), SetLayerHeadWeight( {6} )</color>" + log_debug1, play ? "PLAY" : "STOP", animator.ToString(), anims.m_key, play, anims.m_trigger, play, layerWeightHead));
+				Debug.Log (string.Format ("<color=#EE80C8><b>{0} CUSTOM SPEECH:</b> <color=white>{1}</color>: SetBool( {2} = {3} ), SetBool( {4} = {5} ), SetLayerHeadWeight( {6} )</color>" + idleFloatLog, play ? "PLAY" : "STOP", animator.ToString(), anims.m_key, play, anims.m_trigger, play, layerWeightHead));
 			}
 		} else {
 			Debug.Log (string.Format ("<color=red><b>CUSTOM SPEECH:</b> <color=white>{0}</color>: anims infos <color=white>not found</color> for <color=white>{1}</color></color>", animator.ToString(), messageText));
