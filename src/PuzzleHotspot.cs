@@ -152,11 +152,11 @@ public abstract class PuzzleHotspot : Hotspot
 
 	#region virtualmethods
 
-	public virtual void Resolve(float a, float b)
+	public virtual void Resolve(float endValue, float endNotch)
 	{
 	}
 
-	public virtual bool CheckEnd(float a, float b)
+	public virtual bool CheckEnd(float endValue, float endNotch)
 	{
 		return true;
 	}

@@ -237,7 +237,7 @@ public class PuzzleHotspotDrag : PuzzleHotspot
 		}
 	}
 
-	public override void Resolve(float useless1, float useless2)  
+	public override void Resolve(float endValue, float endNotch)  
 	{
 		for (int i = 0; i < DragDestination.Count; i++)
 		{
@@ -251,7 +251,7 @@ public class PuzzleHotspotDrag : PuzzleHotspot
 		CurrentState = (int)State.ActionListLaunched;
 	}
 
-	public override bool CheckEnd(float useless1, float useless2)  
+	public override bool CheckEnd(float endValue, float endNotch)  
 	{
 		// must check the distance between the two object
 		if (dragDestinationIndex == -1)
