@@ -222,28 +222,28 @@ public class ObjectiveUI : GameUI
             // Sends the clue count and the time spent on this objective, then restarts the
             // objective timer; the clue count itself restarts only when the next objective is
             // added.
-            EventHitBuilder eventHitBuilder4 = new EventHitBuilder()
+            EventHitBuilder cluesHit = new EventHitBuilder()
                         .SetEventCategory("Auto Help")
                         .SetEventAction("Objective")
                         .SetEventLabel(entry.loc.key)
-                        .SetEventValue((long)Profils.current.datas.m_nbrCluesPerObjective);
+                        .SetEventValue(Profils.current.datas.m_nbrCluesPerObjective);
 
-            ABCEntryPoint.GoogleAnalytics.LogEvent(eventHitBuilder4);
+            ABCEntryPoint.GoogleAnalytics.LogEvent(cluesHit);
 
-            EventHitBuilder eventHitBuilder5 = new EventHitBuilder()
+            EventHitBuilder timerHit = new EventHitBuilder()
                         .SetEventCategory("Timer")
                         .SetEventAction("Objective")
                         .SetEventLabel(entry.loc.key)
                         .SetEventValue((long)Profils.current.datas.m_timerPerObjective);
 
-            ABCEntryPoint.GoogleAnalytics.LogEvent(eventHitBuilder5);
+            ABCEntryPoint.GoogleAnalytics.LogEvent(timerHit);
             Profils.current.datas.m_timerPerObjective = 0;
            
-           EventHitBuilder eventHitBuilder6 = new EventHitBuilder()
+           EventHitBuilder objectiveHit = new EventHitBuilder()
                 .SetEventCategory("Objective")
                 .SetEventAction(entry.loc.key);
 
-            ABCEntryPoint.GoogleAnalytics.LogEvent(eventHitBuilder6);
+            ABCEntryPoint.GoogleAnalytics.LogEvent(objectiveHit);
         }
 
         //Trigger next active objective if any
