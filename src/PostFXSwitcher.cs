@@ -98,6 +98,7 @@ public class PostFXSwitcher : MonoBehaviour {
 	}
 	
 	void ToggleCurrent() {
+		if(components.Count == 0) return;
 		components[currentIndex].enabled = !components[currentIndex].enabled;
 	}
 	
