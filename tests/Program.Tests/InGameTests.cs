@@ -117,6 +117,22 @@ public class InGameTests : EngineTest
 		Assert.Equal(2, question.NbDrops);
 	}
 
+	// An ignored first step is completed, and the step after it activates, not the one after that.
+	[Fact]
+	public void J23_QuestLog_IgnoredStepIsSkippedAndTheNextStepActivates()
+	{
+		QuestEntry objective = new QuestEntry();
+		QuestEntry[] steps = new QuestEntry[3];
+		for (int i = 0; i < 3; ++i)
+		{
+			steps[i] = new QuestEntry { actions = ScriptableObject.CreateInstance<ActionListAsset>() };
+			objective.Add(steps[i]);
+		}
+		steps[0].brain = (int)States.IGNORED;
+		Assert.True(objective.ActivateNextChild());
+		Assert.True(steps[0].completed && steps[1].active && steps[2].inactive);
+	}
+
 	[Fact]
 	public void J23_QuestLog_StepsCompleteAsTheirListsEndAndTheNextObjectiveActivates()
 	{
