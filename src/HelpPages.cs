@@ -82,14 +82,12 @@ public class HelpPages : Config<HelpPages>
             }
 
             m_tutoEventToNotify.Add(ident);
-            m_tutoEventToNotifyDelegate.Add(null);
         }
         if (onTutoClosed != null) onTutoClosed.Invoke();
         return false;
     }
 
     public static List<Ident> m_tutoEventToNotify = new List<Ident>();
-    public static List<HelpUI.OnTutoClosed> m_tutoEventToNotifyDelegate = new List<HelpUI.OnTutoClosed>();
 
     public static bool GetTutoFlag(Ident ident)
     {
@@ -127,9 +125,8 @@ public class HelpPages : Config<HelpPages>
     {
         if (m_tutoEventToNotify.Count > 0 && PopupEvent.available)
         {
-            ShowTutoAsEvent(m_tutoEventToNotify[0], m_tutoEventToNotifyDelegate[0]);
+            ShowTutoAsEvent(m_tutoEventToNotify[0]);
             m_tutoEventToNotify.RemoveAt(0);
-            m_tutoEventToNotifyDelegate.RemoveAt(0);
         }
     }
 }

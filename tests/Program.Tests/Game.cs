@@ -32,7 +32,6 @@ public static class Game
 		typeof(AC.Listeners).TypeInitializer.Invoke(null, null);
 		typeof(AC.AdvGame).GetField("s_references", c_static).SetValue(null, null);
 		HelpPages.m_tutoEventToNotify.Clear();
-		HelpPages.m_tutoEventToNotifyDelegate.Clear();
 		SOLMEREN.OptionsCache.Refresh();
 		typeof(MenuMain).GetField("firstMenuDisplay", c_static).SetValue(null, true);
 		typeof(PopupEvent).GetField("m_param", c_static).SetValue(null, null);
