@@ -14,7 +14,6 @@ public class TaskProgression
 	int m_max;
 	int m_dom;
 	int m_cur;
-	float m_prc;
 	
 	string m_dsc = string.Empty;
 
@@ -45,7 +44,6 @@ public class TaskProgression
 			m_dom = m_max - m_min;
 			m_notified = float.MinValue;
 			this.cur = Mathf.Clamp ( cur, min, max );
-			m_prc = ( m_dom > 0 ) ? ( float ) ( m_cur - m_min ) / m_dom : 1;
 		}
 	}
 
@@ -56,7 +54,6 @@ public class TaskProgression
 			if ( m_cur != newValue ) {
 				lock ( m_lock ) {
 					m_cur = newValue;
-					m_prc = ( m_dom > 0 ) ? ( float ) ( m_cur - m_min ) / m_dom : 1;
 				}
 				UpdateProgressBar ();
 			}
@@ -69,6 +66,6 @@ public class TaskProgression
 	}
 
 	public float prc {
-		get { lock ( m_lock ) { return m_prc; } }
+		get { lock ( m_lock ) { return ( m_dom > 0 ) ? ( float ) ( m_cur - m_min ) / m_dom : 1; } }
 	}
 }
