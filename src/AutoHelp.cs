@@ -44,6 +44,9 @@ public abstract class AutoHelp : MonoBehaviour, IAutomaticHelp {
 		m_instances.RegisterInstance(this);
 	}
 	protected virtual void OnDestroy() {
+		if(m_activeAutoHelp == this) {
+			m_activeAutoHelp = null;
+		}
 		m_instances.UnregisterInstance(this);
 	}
 }

@@ -91,5 +91,7 @@ public class AutoHelpCloseUp : AutoHelp
 	//-----------------------------------------------------------------------
 	
 	public override void ResignAutomaticHelp()
-	{}
+	{
+		ResignSelf(false);
+	}
 }

@@ -86,6 +86,7 @@ public class BrainAutoHelp : AutoHelp
 	public override void ResignAutomaticHelp()
 	{
 		releaseAutoHelp = false;
+		ResignSelf(false);
 	}
 
 	void Update()

@@ -309,6 +309,38 @@ public class BrainPuzzleTests : EngineTest
 		WaitState<NavigationState>();
 	}
 
+	// J32: in a close-up, the automatic help's close-up helper lets go when a cut-scene stops the help: the help is not
+	// counted as used once the close-up is left, and the next help asked for in a close-up starts.
+	[Fact]
+	public void J32_AutomaticHelp_ACutSceneStopsTheCloseUpsHelpAndFreesIt()
+	{
+		Interaction start = null;
+		ABC_InGame_GameMode mode = Level.Load(c_scene, () =>
+		{
+			GameObject desk = new GameObject("Desk");
+			_Camera cam = new GameObject("DeskCamera").AddComponent<_Camera>();
+			cam.transform.parent = desk.transform;
+			desk.AddComponent<CloseUpController>();
+			desk.AddComponent<AutoHelpCloseUp>();
+			start = new GameObject("UseDesk").AddComponent<Interaction>();
+			start.actions.Add(Act<ActionBeginCloseUp>(a => a.camera = cam));
+		});
+		ProfilDatas datas = Profils.current.datas;
+		for (int i = 0; i < 2; i++)
+		{
+			start.Interact();
+			WaitState<CloseUpState>();
+			datas.autoHelp = 1f;
+			mode.AutoSolve();
+			Assert.NotEqual(AutomaticHelp.State.Idle, Singleton<AutomaticHelp>.Instance.CurrentState);
+			if (i == 0)
+				new GameObject("Cutscene").AddComponent<Cutscene>().Interact();
+			WaitState<NavigationState>();
+			Engine.RunFrames(30);
+			Assert.Equal(i == 0, datas.autoHelp >= 1f);
+		}
+	}
+
 	// A puzzle opened from a puzzle goes on the stack with back lists of its own; leaving it brings the first one
 	// back with its back list, which ActionPlayBack plays.
 	[Fact]
