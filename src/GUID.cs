@@ -1,8 +1,8 @@
 /*
  * Gives each instance an int id taken from the CRC-32 of a new Guid string, and keeps a static
- * linked list of live instances so that Resolve can map an id back to its object. The constructor
- * registers the instance and the finalizer unregisters it; the list links are stored on the
- * instance through the node interface.
+ * list of weak references to live instances so that Resolve can map an id back to its object. The
+ * constructor registers the instance; the list does not keep it alive, so an instance its owner
+ * drops is collected, and the finalizer then clears the dead references.
  */
 using System;
 using System.Collections.Generic;
@@ -34,7 +34,7 @@ public class GUID : IGUID, Interfacable.INodeInterface
 	/// </summary>
 	public GUID() { Register(this); }
 
-	static Interfacable.IList m_instances = new Interfacable.IList();
+	static List<WeakReference> m_instances = new List<WeakReference>();
 
 	[SerializeField]
 	int m_int = (int)Crc32.Compute(System.Text.UTF8Encoding.UTF8.GetBytes(System.Guid.NewGuid().ToString()));
@@ -52,8 +52,8 @@ public class GUID : IGUID, Interfacable.INodeInterface
 		if(guid.GetType().BaseType == typeof(System.Object))
 			return;
 
-		if(!m_instances.Contains(guid))
-			m_instances.Append(guid); 
+		lock(m_instances)
+			m_instances.Add(new WeakReference(guid));
 	}
 
 	static void Unregister(GUID guid) 
@@ -67,8 +67,9 @@ public class GUID : IGUID, Interfacable.INodeInterface
 		if(guid.GetType().BaseType == typeof(System.Object))
 			return;
 			
-		if(m_instances.Contains(guid)) 
-			m_instances.Detach(guid); 
+		// The finalizer runs once the instance's reference is already dead.
+		lock(m_instances)
+			m_instances.RemoveAll(reference => !reference.IsAlive);
 	}
 
 	public static IGUID Resolve(IGUID guid)
@@ -79,15 +80,16 @@ public class GUID : IGUID, Interfacable.INodeInterface
 		if(guid.guid == 0) // Undefined.
 			return null;
 		
-		// Walks the list linearly and returns the first instance with the same id, so with two
+		// Walks the list linearly and returns the first live instance with the same id, so with two
 		// equal ids the earlier one wins.
-		GUID instance = m_instances.first as GUID;
-		while(instance != null)
+		lock(m_instances)
 		{
-			if(instance.guid == guid.guid)
-				return instance;
-
-			instance = instance.nxt as GUID;
+			foreach(WeakReference reference in m_instances)
+			{
+				GUID instance = reference.Target as GUID;
+				if(instance != null && instance.guid == guid.guid)
+					return instance;
+			}
 		}
 			
 		return null;

@@ -69,6 +69,29 @@ public class LibraryTests : EngineTest
 		Assert.True(list.CheckConsistency());
 	}
 
+	// The scenes map's scenes are found back by their ids; one that its owner drops is collected and found no more.
+	[Fact]
+	public void J51_GUID_ResolvesLiveScenesButNotADroppedOne()
+	{
+		Scene kept = new Scene();
+		int dropped = DroppedSceneId();
+		System.GC.Collect();
+		System.GC.WaitForPendingFinalizers();
+		Assert.Same(kept, GUID.Resolve(kept));
+		Assert.Null(GUID.Resolve(new Id { guid = dropped }));
+	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	static int DroppedSceneId()
+	{
+		return new Scene().guid;
+	}
+
+	class Id : IGUID
+	{
+		public int guid { get; set; }
+	}
+
 	[Fact]
 	public void J52_TaskService_WorkersRunQueuedRequests()
 	{
