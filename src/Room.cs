@@ -109,14 +109,12 @@ public class Room : MonoBehaviour
 
 			ReadOnlyCollection<HotspotInfos> doors = SceneInfoCache.doors;
 
-			// The loop stops at the first door inside the bounds, so this step gives the room at
-			// most one portal.
+			// Each door inside the bounds becomes one of the room's portals.
 			foreach(HotspotInfos hotspot in doors) {
 				if(Contains(hotspot.spot.gameObject)) {
 					Portal p = new Portal();
 					p.@out.obj = hotspot.spot.gameObject;
 					m_portals.Add(p);
-					break;
 				}
 			}
 
