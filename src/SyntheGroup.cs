@@ -683,7 +683,8 @@ public class SyntheGroup : AutoHelp
         ResignActive();
         m_autoHelpEnabled = false;
 
-		m_syntheBlur.aideAutoEnabled = false;
+		if (m_syntheBlur != null)
+			m_syntheBlur.aideAutoEnabled = false;
     }
 
     class AutoHelpDatas

@@ -293,6 +293,8 @@ public class ScenesTests : EngineTest
 		SyntheGroup group = null;
 		Level.Load(c_level, () => group = SyntheScene(List(Act<ActionABCFade>(a => a.fadeType = FADE.OUT), Act<ActionEndSynthe>()), null));
 		TutorialsSeen();
+		// Resigned before its interaction has found the camera's blur.
+		group.ResignAutomaticHelp();
 		Run(List(Act<ActionSynthe>(a => a.constantID = 501)), 120);
 		group.StartAutomaticHelp();
 		Assert.True(Until(() => group.success, 900));
