@@ -78,7 +78,8 @@ public class ActionCharAnimWeight : Action
                 }
 
                 currentTime = Time.realtimeSinceStartup - initialTime;
-                float newValue = Mathf.Lerp(initialValue, value, (currentTime / time));
+                // A list that does not wait runs this once, so the weight is set to its target at once.
+                float newValue = Mathf.Lerp(initialValue, value, waitUnitilFinish ? (currentTime / time) : 1f);
                 animator.SetLayerWeight((int)layer, newValue);
 
                 if (currentTime >= time && waitUnitilFinish)

@@ -419,6 +419,7 @@ public class ScenesTests : EngineTest
 		ActionListAsset list = List(
 			Act<ActionLookAt>(a => { a.parameterID = 0; a.constantIDTarget = 702; }),
 			Act<ActionCharAnimWeight>(a => { a.constantID = 701; a.layer = ANIM_LAYER.HEAD; a.value = 1f; a.time = 0.3f; }),
+			Act<ActionCharAnimWeight>(a => { a.constantID = 701; a.layer = ANIM_LAYER.BODY; a.value = 1f; a.time = 0.3f; a.waitUnitilFinish = false; }),
 			Act<ActionPlayerCollision>(a => a.enabled = false));
 		list.useParameters = true;
 		list.parameters.Add(new ActionParameter(0) { parameterType = ParameterType.GameObject, gameObject = bert.gameObject });
@@ -427,6 +428,7 @@ public class ScenesTests : EngineTest
 		Assert.True(bert.charLookAt.enabled);
 		Assert.Same(lamp.transform, bert.charLookAt.lookAtTarget);
 		Assert.Equal(1f, bert.animator.GetLayerWeight((int)ANIM_LAYER.HEAD));
+		Assert.Equal(1f, bert.animator.GetLayerWeight((int)ANIM_LAYER.BODY));
 		Assert.True(KickStarter.player.rigidBody.isKinematic);
 	}
 
