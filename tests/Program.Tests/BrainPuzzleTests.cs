@@ -274,26 +274,37 @@ public class BrainPuzzleTests : EngineTest
 		Assert.DoesNotContain("Button_Next", screen);
 	}
 
-	// J36: the level's action starts the close-up on its camera; each of its two hotspots validated counts on the
-	// close-up's HUD, and the last one takes the player back out of it.
-	[Fact]
-	public void J36_CloseUp_CountsHotspotsThenLeaves()
+	// A level holding a desk close-up (its controller and camera, and what `furnish` adds to the desk) and the
+	// interaction that starts it.
+	static Interaction CloseUpLevel(System.Action<GameObject> furnish)
 	{
 		Interaction start = null;
-		Hotspot[] spots = new Hotspot[2];
 		Level.Load(c_scene, () =>
 		{
 			GameObject desk = new GameObject("Desk");
 			_Camera cam = new GameObject("DeskCamera").AddComponent<_Camera>();
 			cam.transform.parent = desk.transform;
 			desk.AddComponent<CloseUpController>();
+			furnish(desk);
+			start = new GameObject("UseDesk").AddComponent<Interaction>();
+			start.actions.Add(Act<ActionBeginCloseUp>(a => a.camera = cam));
+		});
+		return start;
+	}
+
+	// J36: the level's action starts the close-up on its camera; each of its two hotspots validated counts on the
+	// close-up's HUD, and the last one takes the player back out of it.
+	[Fact]
+	public void J36_CloseUp_CountsHotspotsThenLeaves()
+	{
+		Hotspot[] spots = new Hotspot[2];
+		Interaction start = CloseUpLevel(desk =>
+		{
 			for (int i = 0; i < 2; i++)
 			{
 				spots[i] = new GameObject("DeskSpot" + i).AddComponent<Hotspot>();
 				spots[i].transform.parent = desk.transform;
 			}
-			start = new GameObject("UseDesk").AddComponent<Interaction>();
-			start.actions.Add(Act<ActionBeginCloseUp>(a => a.camera = cam));
 		});
 		start.Interact();
 		CloseUpState state = WaitState<CloseUpState>();
@@ -314,17 +325,8 @@ public class BrainPuzzleTests : EngineTest
 	[Fact]
 	public void J32_AutomaticHelp_ACutSceneStopsTheCloseUpsHelpAndFreesIt()
 	{
-		Interaction start = null;
-		ABC_InGame_GameMode mode = Level.Load(c_scene, () =>
-		{
-			GameObject desk = new GameObject("Desk");
-			_Camera cam = new GameObject("DeskCamera").AddComponent<_Camera>();
-			cam.transform.parent = desk.transform;
-			desk.AddComponent<CloseUpController>();
-			desk.AddComponent<AutoHelpCloseUp>();
-			start = new GameObject("UseDesk").AddComponent<Interaction>();
-			start.actions.Add(Act<ActionBeginCloseUp>(a => a.camera = cam));
-		});
+		Interaction start = CloseUpLevel(desk => desk.AddComponent<AutoHelpCloseUp>());
+		ABC_InGame_GameMode mode = (ABC_InGame_GameMode)GameManager.Instance.GameMode;
 		ProfilDatas datas = Profils.current.datas;
 		for (int i = 0; i < 2; i++)
 		{
